@@ -1,0 +1,46 @@
+using IS.DaldeNia.Core.Data;
+using IS.DaldeNia.DAL.Common;
+using IS.DaldeNia.Platform.Core.Data;
+using IS.DaldeNia.Platform.Core.Data.Infrastructure.ParamQuery;
+using IS.DaldeNia.Platform.DAL.Common;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace IS.DaldeNia.DAL.Attraction
+{
+    public class TenantWebDAO : TenantDAO
+    {
+        #region Methods
+
+        public TenantWebDAO(UnitOfWork context)
+            : base(context)
+        {
+        }
+
+        public List<Tenant> GetWithPaging(Inspectorate currentInsp, bool isMain, Dictionary<string, SearchItem> searchDictionary, Dictionary<string, string> searchTypeDictionary, string sort, int start, int limit, out int count)
+        {
+            var result = new List<Tenant>();
+
+            if (!isMain)
+                result = Get(currentInsp, false, false);
+            else
+                result = Get(currentInsp ?? null, true, false);
+
+            result = result.WhereDynamic(searchDictionary, searchTypeDictionary).OrderDynamic(sort, "Name:true").ToList();
+            count = result.Count;
+            return result.Skip(start).Take(limit).ToList();
+        }
+
+        public List<Tenant> GetActiveWithPaging(Inspectorate curretnInsp, bool isMain, Dictionary<string, SearchItem> searchDictionary, Dictionary<string, string> searchTypeDictionary, string sort, int start, int limit, out int count)
+        {
+            var result = GetWithPaging(curretnInsp, isMain, searchDictionary, searchTypeDictionary, sort, 0, int.MaxValue, out count)
+                .Where(x => x.IsActive)
+                .ToList();
+            count = result.Count;
+
+            return result.Skip(start).Take(limit).ToList();
+        }
+
+        #endregion Methods
+    }
+}

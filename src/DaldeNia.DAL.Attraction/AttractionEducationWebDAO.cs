@@ -1,0 +1,24 @@
+using System.Collections.Generic;
+using System.Linq;
+using IS.DaldeNia.Core.Data;
+using IS.DaldeNia.Core.Data.Infrastructure.ParamQuery.Attraction;
+using IS.DaldeNia.Core.Data.Infrastructure.ParamQuery.Attraction.Reference;
+using IS.DaldeNia.DAL.Common;
+using IS.DaldeNia.Platform.Core.Data.Infrastructure.ParamQuery;
+using IS.DaldeNia.Platform.DAL.Common;
+
+namespace IS.DaldeNia.DAL.Attraction
+{
+    public class AttractionEducationWebDAO : AttractionEducationDAO
+    {
+        public AttractionEducationWebDAO(UnitOfWork context) : base(context)
+        {
+        }
+
+        public List<AttractionEducation> GetAttractionEducationsByAttractionPersonIdWithSearchAndSort(long id, string sort,
+            Dictionary<string, SearchItem> searchDictionary, Dictionary<string, string> searchTypeDictionary)
+        {
+            return DbSetView.Where(x => x.AttractionPersonal.Id == id).WhereDynamic(searchDictionary, searchTypeDictionary).OrderDynamic(sort, "CertificateNumber:true").ToList();
+        }
+    }
+}
