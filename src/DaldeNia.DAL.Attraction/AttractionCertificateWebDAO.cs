@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using IS.DaldeNia.Core.Data;
-using IS.DaldeNia.Core.Data.Enum;
 using IS.DaldeNia.Core.Data.Infrastructure.ParamQuery;
 using IS.DaldeNia.Core.Data.Infrastructure.ParamQuery.Attraction;
 using IS.DaldeNia.DAL.Common;

@@ -1,4 +1,4 @@
-using System.Collections;
+using System.Collections.Generic;
 using System.Data.Entity;
 using System.Linq;
 using IS.DaldeNia.Core.Data;
@@ -20,7 +20,7 @@ namespace IS.DaldeNia.DAL.Attraction
             }
         }
         
-        public IList GetExaminationsByAttractionOperationID(long id)
+        public IList<Examination> GetExaminationsByAttractionOperationID(long id)
         {
             return DbSetView.Where(x => x.AttractionOperation.Id == id).ToList();
         }

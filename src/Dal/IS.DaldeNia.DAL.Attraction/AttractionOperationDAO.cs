@@ -41,9 +41,9 @@ namespace IS.DaldeNia.DAL.Attraction
 			return operation;
 		}
 
-		public List<Operation> GetAttractionOperations(long attraction_Id, DateTime? beginDate = null, DateTime? endDate = null)
+		public List<Platform.Core.Data.Operation> GetAttractionOperations(long attraction_Id, DateTime? beginDate = null, DateTime? endDate = null)
 		{
-			return DbSet.Include(x => x.OperationType).Include(x => x.Inspector).Where(x => x.Attraction.Id == attraction_Id && (beginDate == null || x.OperationDate >= beginDate) && (endDate == null || x.OperationDate <= endDate)).AsEnumerable<Operation>().Union(_unitOfWork.DbSet<AttractionDeregistrationOperation>().Include(x => x.OperationType).Include(x => x.Inspector).Where(x => x.Attraction.Id == attraction_Id && (beginDate == null || x.OperationDate >= beginDate) && (endDate == null || x.OperationDate <= endDate)).AsEnumerable<Operation>()).ToList();
+			return DbSet.Include(x => x.OperationType).Include(x => x.Inspector).Where(x => x.Attraction.Id == attraction_Id && (beginDate == null || x.OperationDate >= beginDate) && (endDate == null || x.OperationDate <= endDate)).AsEnumerable<Platform.Core.Data.Operation>().Union(_unitOfWork.DbSet<AttractionDeregistrationOperation>().Include(x => x.OperationType).Include(x => x.Inspector).Where(x => x.Attraction.Id == attraction_Id && (beginDate == null || x.OperationDate >= beginDate) && (endDate == null || x.OperationDate <= endDate)).AsEnumerable<Platform.Core.Data.Operation>()).ToList();
 		}
 
 		public AttractionOperationViewIssueCertificate GetAttractionOperationByWorkNumber(string WorkNumber)

@@ -1,8 +1,6 @@
 using IS.DaldeNia.Core.Data;
 using IS.DaldeNia.Core.Data.Infrastructure.ParamQuery.Attraction;
 using System.Data.Entity;
-using System.Data.Objects.SqlClient;
-using IS.DaldeNia.Core.Data.Infrastructure.Data;
 using IS.DaldeNia.DAL.Common;
 using IS.DaldeNia.Platform.DAL.Common;
 using Infrastructure = System.Data.Entity.Infrastructure;

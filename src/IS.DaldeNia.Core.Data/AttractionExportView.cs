@@ -1,0 +1,10 @@
+namespace IS.DaldeNia.Core.Data
+{
+    /// <summary>
+    /// Аттракцион для передачи во внешние системы (представление vwAttractionExport).
+    /// </summary>
+    public partial class AttractionExportView
+    {
+        public long UpdateTimestamp { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace IS.DaldeNia.Platform.Core.Data.Infrastructure.ParamQuery
+{
+    /// <summary>
+    /// Базовый класс параметров запроса.
+    /// </summary>
+    public class BaseQueryParam
+    {
+    }
+}
