@@ -1,5 +1,6 @@
 namespace IS.DaldeNia.DAL.Common
 {
+    using System.ComponentModel.DataAnnotations.Schema;
     using System.Data.Common;
     using System.Data.Entity;
     using IS.DaldeNia.Core.Data;
@@ -30,6 +31,10 @@ namespace IS.DaldeNia.DAL.Common
                 ? "OperationSet_" + x.ClrType.Name
                 : x.ClrType.Name + "Set"));
 
+            // Типы операций и настройки региона имеют постоянные номера (код сравнивает OperationType_Id с 1 и 94, читает настройку 242).
+            modelBuilder.Entity<OperationType>().Property(x => x.Id).HasDatabaseGeneratedOption(DatabaseGeneratedOption.None);
+            modelBuilder.Entity<RegionOption>().Property(x => x.Id).HasDatabaseGeneratedOption(DatabaseGeneratedOption.None);
+
             modelBuilder.Entity<Operation>().HasOptional(x => x.OperationType).WithMany().HasForeignKey(x => x.OperationType_Id);
             modelBuilder.Entity<Operation>().HasOptional(x => x.Person).WithMany().HasForeignKey(x => x.Person_Id);
             modelBuilder.Entity<AttractionOperation>().HasOptional(x => x.Attraction).WithMany().HasForeignKey(x => x.Attraction_Id);
@@ -53,7 +58,6 @@ namespace IS.DaldeNia.DAL.Common
             modelBuilder.Entity<AttractionSuspensionReason>();
             modelBuilder.Entity<AttractionInstallationPositionType>();
             modelBuilder.Entity<OdopmMessage>();
-            modelBuilder.Entity<RegionOption>();
             modelBuilder.Entity<GISGMPChargeReference>();
         }
     }

@@ -1,0 +1,298 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Transactions;
+using IS.DaldeNia.Core.Data;
+using IS.DaldeNia.Core.Data.Infrastructure.ParamQuery.Attraction;
+using IS.DaldeNia.DAL.NSI;
+using IS.DaldeNia.DAL.Operation;
+using IS.DaldeNia.Platform.Core.Data;
+using IS.DaldeNia.Platform.Core.Data.Consts;
+using IS.DaldeNia.Platform.Core.Data.Infrastructure.ParamQuery;
+using IS.DaldeNia.Platform.DAL.Common;
+using Xunit;
+
+namespace IS.DaldeNia.DAL.Attraction.Tests
+{
+    /// <summary>
+    /// Операции на замене SQL Server: регистрация и изменения, удаление, снятие, приостановление, ограничения, проверки, справки.
+    /// </summary>
+    public class OperationTests
+    {
+        private static readonly DateTime Day = new DateTime(2026, 3, 10);
+
+        private static AttractionOperation Change(Db db, AttractionOperation parent, DateTime date, long type = 2, string customSvr = null, string svr = null)
+        {
+            var op = new AttractionOperation
+            {
+                Attraction = parent.Attraction, Attraction_Id = parent.Attraction.Id, Parent = parent, OperationDate = date, CustomSvrSerieNumber = customSvr, AttractionSvr = svr,
+                OperationType_Id = (db.UnitOfWork.DbSet<OperationType>().Find(type) ?? db.Add(new OperationType { Id = type, Name = "Изменение " + type })).Id,
+                AttractionInstallationPosition = parent.AttractionInstallationPosition
+            };
+            string error;
+            new AttractionOperationDAO(db.UnitOfWork).Save(op, db.Inspector.Id, false, out error, 1001, null, null, null);
+            Assert.Equal(string.Empty, error);
+            return op;
+        }
+
+        [Fact]
+        public void Save_CachesGrzAndSvrOfLatestOperation_CustomAndType94Svr()
+        {
+            using (var db = new Db())
+            {
+                var reg = db.Register(Day);
+                var a = reg.Attraction;
+                Assert.Equal(new object[] { "77 0015", "77", 15, Day, "АТ 000042", "АТ", 42, Day, Day, "77 15", "АТ 42" },
+                    new object[] { a.Grz, a.GrzRegion, a.GrzNumber, a.GrzIssueDate, a.Svr, a.SvrSerie, a.SvrNumber, a.SvrIssueDate, a.LastDateEdit, reg.AttractionGrz, reg.AttractionSvr });
+
+                var custom = Change(db, reg, Day.AddDays(1), customSvr: "СВР-7");
+                Assert.Equal(new object[] { "СВР-7", null, null, Day.AddDays(1), "77 0015" }, new object[] { a.Svr, a.SvrNumber, a.SvrSerie, a.SvrIssueDate, a.Grz });
+                Change(db, custom, Day.AddDays(2), 94, svr: "Д-94");
+                Assert.Equal("Д-94", a.Svr);
+                Change(db, reg, Day.AddDays(-5), 94, svr: "старое");
+                Assert.Equal("Д-94", new AttractionDAO(db.Renew()).GetById(a.Id).Svr);
+
+                var risk = db.Add(new PotentialBiomechanicalRiskType { Code = "1", Title = "Низкий" });
+                var dao = new AttractionOperationDAO(db.UnitOfWork);
+                var edited = dao.GetById(reg.Id);
+                edited.PotentialBiomechanicalRisk_Id = risk.Id;
+                string error;
+                dao.Save(edited, db.Inspector.Id, true, out error, 1001, null, null, null);
+                Assert.All(dao.GetChildOperationsByAttractionRegistration(edited), x => Assert.Equal(risk.Id, x.PotentialBiomechanicalRisk_Id));
+                Assert.Equal(3, new AttractionOperationDAO(db.Renew()).GetChildOperationsByAttractionRegistration(reg).Count(x => x.PotentialBiomechanicalRisk_Id == risk.Id));
+            }
+        }
+
+        [Fact]
+        public void SaveWithDelegate_FindsPersonByNumber_KeepsChargeReferencesInStep()
+        {
+            using (var db = new Db())
+            {
+                var reg = db.Register(Day);
+                var dao = new OperationDAO(db.UnitOfWork);
+                var op = new CheckupRegisteredAttractionOperation { AttractionOperation = reg, OperationDate = Day };
+                string error;
+                dao.Save(op, db.Inspector.Id, false, out error, 999, 3, 5, null);
+                Assert.Equal("Не найдено лицо с номером 999.", error);
+                Assert.Equal(0, op.Id);
+
+                dao.Save(op, db.Inspector.Id, false, out error, 1001, 3, 5, null);
+                Func<long?[]> charges = () => db.UnitOfWork.DbSet<GISGMPChargeReference>().Where(x => x.Operation.Id == op.Id).Select(x => x.Charge_Id).ToArray();
+                Assert.Equal(new object[] { "", db.Person.Id, db.Inspector.Id }, new object[] { error, op.Person_Id, op.Inspector.Id });
+                Assert.Equal(new long?[] { 5 }, charges());
+                op.OperationDate = Day.AddDays(1);
+                dao.Save(op, db.Inspector.Id, true, out error, 1001, 3, 6, 5);
+                Assert.Equal(new long?[] { 6 }, charges());
+                Assert.Equal(Day.AddDays(1), new CheckupRegisteredAttractionOperationDAO(db.Renew()).GetById(op.Id).OperationDate);
+
+                new CheckupRegisteredAttractionOperationDAO(db.UnitOfWork).DeleteAndCommit(op.Id);
+                Assert.Empty(charges());
+                Assert.Null(db.UnitOfWork.DbSet<Platform.Core.Data.Operation>().Find(op.Id));
+            }
+        }
+
+        [Fact]
+        public void GetById_LoadsPersonDocumentsPaidActionsAndSubmittedDocuments()
+        {
+            using (var db = new Db())
+            {
+                var reg = db.Register(Day);
+                reg.PaidAction.Add(new PaidAction());
+                reg.SubmittedDocument.Add(new SubmittedDocument());
+                reg.EPGUStatement_Id = "E1";
+                db.UnitOfWork.SaveChanges();
+
+                foreach (var web in new[] { false, true })
+                {
+                    var uow = db.Renew();
+                    uow.Configuration.LazyLoadingEnabled = false;
+                    var op = web ? new AttractionOperationWebDAO(uow).GetById(reg.Id) : new AttractionOperationDAO(uow).GetById(reg.Id);
+                    Assert.Equal(new object[] { web ? null : (long?)1001, 2, "77", 1, 1, "Вихрь", "Карусели" }, new object[] { op.Person?.Number, op.OperationSpecialDocument.Count,
+                        op.OperationSpecialDocument.First().SpecialDocument.SpecialDocumentBlock.Serie, op.PaidAction.Count, op.SubmittedDocument.Count,
+                        op.Attraction.AttractionMark.Name, op.Attraction.AttractionMark.AttractionMarkGroup.ParentAttractionMarkGroup.Name });
+                }
+
+                var dao = new AttractionOperationDAO(db.Renew());
+                Assert.Equal(reg.Id, dao.GetByEPGUStatementId("E1").Id);
+                Assert.Null(dao.GetByEPGUStatementId("E2"));
+                Assert.Equal(new PersonDAO(db.UnitOfWork).GetById(db.Person.Id).Number, 1001);
+            }
+        }
+
+        [Fact]
+        public void OperationsAndHistory_IncludeDeregistrationAndSuspensionByDate()
+        {
+            using (var db = new Db())
+            {
+                var reg = db.Register(Day, "W7");
+                var change = Change(db, reg, Day.AddDays(2));
+                var reason = new AttractionDeregistrationReasonDAO(db.UnitOfWork).Add(new AttractionDeregistrationReason { Name = "Списан" });
+                var dereg = db.Add(new AttractionDeregistrationOperation { Attraction = reg.Attraction, AttractionDeregistrationReason = reason, OperationDate = Day.AddDays(9),
+                    OperationType = new OperationType { Id = 3, Name = "Снятие" }, Inspector = db.Inspector, Person = db.Person, EPGUStatement_Id = "D1" });
+                db.Add(new AttractionSuspension { Attraction_Id = reg.Attraction.Id, DateSuspension = Day.AddDays(5), Inspector = db.Inspector });
+                var id = reg.Attraction.Id;
+
+                var dao = new AttractionOperationWebDAO(db.Renew());
+                Assert.Equal(new[] { reg.Id, change.Id, dereg.Id }, dao.GetAttractionOperations(id).Select(x => x.Id).OrderBy(x => x));
+                Assert.Equal(new[] { change.Id }, dao.GetAttractionOperations(id, Day.AddDays(1), Day.AddDays(3)).Select(x => x.Id));
+                Assert.Equal(new[] { dereg.Id, change.Id, reg.Id }, dao.GetAttractionOperationsWithSearchAndSort(id, null, null, null).Select(x => x.Id));
+                Assert.Equal(new[] { dereg.Id }, dao.GetAttractionOperationsWithSearchAndSort(id, new Dictionary<string, SearchItem> { { "OperationType.Name", new SearchItem { Value = "Снят" } } }, null, "OperationDate:true").Select(x => x.Id));
+
+                var history = dao.GetAttractionOperationViewByAttractionId(id);
+                Assert.Equal(new[] { "Регистрация", "Изменение 2", "Приостановка регистрации", "Снятие" }, history.Select(x => x.OperationTypeName));
+                Assert.Equal(new object[] { reg.Id, "77 15", "АТ 42", "Карусели", "Цепные", "Инспекция 7", "Парк", "Вал, 9" }, new object[] { history[0].AttractionOperation_Id,
+                    history[0].AttractionGrz, history[0].AttractionSvr, history[0].AttractionType, history[0].AttractionSubType, history[0].InspectorateName, history[0].PersonName, history[0].Placement });
+
+                var byNumber = dao.GetAttractionOperationByWorkNumber("W7");
+                Assert.Equal(new object[] { id, reg.Id, "Вихрь", "Карусели" }, new object[] { byNumber.Id, byNumber.AttractionOperation_Id, byNumber.AttractionMarkName, byNumber.AttractionType });
+                Assert.Equal(2, dao.GetCountOperationForCurrentAttraction(id));
+                Assert.Equal(db.Inspectorate.Id, dao.GetFirstInspectorateIdOperationForCurrentAttraction(id));
+                Assert.Null(dao.GetFirstInspectorateIdOperationForCurrentAttraction(id + 1));
+
+                var deregDao = new AttractionDeregistrationOperationDAO(db.UnitOfWork);
+                var d = deregDao.GetById(dereg.Id);
+                Assert.Equal(new object[] { "Списан", "Вихрь", db.Inspector.Id }, new object[] { d.AttractionDeregistrationReason.Name, d.Attraction.AttractionMark.Name, d.Inspector.Id });
+                Assert.Equal(dereg.Id, deregDao.GetByEPGUStatementId("D1").Id);
+                Assert.Null(deregDao.GetByEPGUStatementId("D2"));
+                Assert.Equal(reason.Id, new AttractionDeregistrationReasonDAO(db.UnitOfWork).GetByName("Списан").Id);
+            }
+        }
+
+        [Fact]
+        public void DeleteOperations_RefuseWhileDependentRecordsExist()
+        {
+            using (var db = new Db())
+            {
+                var reg = db.Register(Day);
+                var change = Change(db, reg, Day.AddDays(1));
+                var dao = new AttractionOperationDAO(db.UnitOfWork);
+                Action<Action, string> refused = (delete, message) => Assert.StartsWith(message, Assert.Throws<ApplicationException>(delete).Message);
+
+                refused(() => dao.DeleteRegistrationOperation(reg), "Запрещено удалять операцию регистрации, пока не удалены все операции изменения.");
+                refused(() => dao.DeleteChangeOperation(reg), "Разрешено удаление только последней операции");
+                refused(() => dao.DeleteRenewalOperation(reg), "Разрешено удаление только последней операции");
+                var checkup = db.Add(new CheckupRegisteredAttractionOperation { AttractionOperation = change, OperationDate = Day });
+                refused(() => dao.DeleteChangeOperation(change), "По машине имеются записи технического осмотра.");
+                db.UnitOfWork.DbSet<Platform.Core.Data.Operation>().Remove(checkup);
+                var technical = db.Add(new AttractionTechnicalCheckup { Attraction_Id = reg.Attraction.Id });
+                refused(() => dao.CheckAttractionOperationForDelete(change), "По машине имеются записи технического освидетельствования.");
+                db.UnitOfWork.DbSet<AttractionTechnicalCheckup>().Remove(technical);
+                var suspension = db.Add(new AttractionSuspension { Attraction_Id = reg.Attraction.Id, DateSuspension = Day });
+                refused(() => dao.DeleteRenewalOperation(change), "Запрещено удалять операцию возобновления регистрации, пока есть активное приостановление");
+                suspension.AttractionRenewalOperation = change;
+                db.UnitOfWork.SaveChanges();
+                var constraint = db.Add(new AttractionConstraint { Attraction = reg.Attraction });
+                refused(() => dao.DeleteChangeOperation(change), "По аттракциону имеются ограничения.");
+                db.UnitOfWork.DbSet<AttractionConstraint>().Remove(constraint);
+                var dereg = db.Add(new AttractionDeregistrationOperation { Attraction = reg.Attraction, OperationDate = Day });
+                refused(() => dao.DeleteChangeOperation(change), "Запрещено удалять операцию регистрации, пока не удалена операция снятия.");
+                db.UnitOfWork.DbSet<Platform.Core.Data.Operation>().Remove(dereg);
+                db.UnitOfWork.SaveChanges();
+
+                dao.DeleteRenewalOperation(change);
+                Assert.Null(new AttractionSuspensionDAO(db.UnitOfWork).GetByRenewalOperationId(change.Id));
+                Assert.Null(suspension.AttractionRenewalOperation_Id);
+                dao = new AttractionOperationDAO(db.Renew());
+                refused(() => dao.DeleteRegistrationOperation(dao.GetById(reg.Id)), "По машине имеются записи о приостановлении.");
+                new AttractionSuspensionDAO(db.UnitOfWork).DeleteAndCommit(suspension.Id);
+                dao.DeleteRegistrationOperation(dao.GetById(reg.Id));
+                Assert.Empty(db.Renew().DbSet<Core.Data.Attraction>());
+            }
+        }
+
+        [Fact]
+        public void Suspensions_ConstraintsCheckupsAndExaminations_ByAttraction()
+        {
+            using (var db = new Db())
+            {
+                var reg = db.Register(Day);
+                var id = reg.Attraction.Id;
+                var renewed = db.Add(new AttractionSuspension { Attraction_Id = id, DateSuspension = Day, Inspector = db.Inspector, AttractionRenewalOperation = reg });
+                var active = db.Add(new AttractionSuspension { Attraction_Id = id, DateSuspension = Day.AddDays(1), Inspector = db.Inspector });
+                var other = db.Add(new Inspectorate { Code = 8 });
+                var removals = new[] { new AttractionConstraintRemoval { Inspectorate = other }, new AttractionConstraintRemoval { Inspectorate = db.Inspectorate } };
+                var first = db.Add(new AttractionConstraint { Attraction = reg.Attraction, ConstraintReason = "Арест", AttractionConstraintRemoval = removals });
+                var second = db.Add(new AttractionConstraint { Attraction = reg.Attraction, ConstraintReason = "Залог", AttractionConstraintRemoval = { new AttractionConstraintRemoval { Inspectorate = other } } });
+                db.Add(new AttractionTechnicalCheckup { Attraction_Id = id, CheckupDate = Day.AddDays(3), Inspector = db.Inspector });
+                db.Add(new AttractionTechnicalCheckup { Attraction_Id = id, CheckupDate = Day, Inspector = db.Inspector });
+                db.Add(new Examination { AttractionOperation = reg, ExaminationDate = Day, ExaminationType = new ExaminationType() });
+                db.Add(new Examination { AttractionOperation = reg, ExaminationDate = Day.AddDays(4) });
+                var uow = db.Renew();
+
+                var suspensions = new AttractionSuspensionDAO(uow);
+                Assert.Equal(2, suspensions.Get(id).Count);
+                Assert.Equal(active.Id, suspensions.GetByAttractionId(id).Id);
+                Assert.Equal(renewed.Id, suspensions.GetByRenewalOperationId(reg.Id).Id);
+                Assert.Equal("Инспекция 7", suspensions.GetByRenewalOperationId(reg.Id).Inspector.Inspectorate.Name);
+                Assert.Equal(2, suspensions.GetAll(new AttractionSuspensionQueryParam { AttractionId = id }).Count);
+                Assert.Equal("param не является типом AttractionSuspensionQueryParam.", Assert.Throws<Exception>(() => suspensions.GetAll(new BaseQueryParam())).Message);
+
+                var current = Current.Inspectorate_Id;
+                try
+                {
+                    Current.Inspectorate_Id = db.Inspectorate.Id;
+                    var constraints = new AttractionConstraintWebDAO(uow).GetWithSortAndSearch(id, null, null, null);
+                    Assert.Equal(new[] { second.Id, first.Id }, constraints.Select(x => x.Id));
+                    Assert.All(constraints, x => Assert.Equal(db.Inspectorate.Id, x.CurrentInspectorate_Id));
+                    Assert.Equal(db.Inspectorate.Id, AttractionConstraintDAO.GetCurrentRemoval(constraints[1]).Inspectorate_Id);
+                    Assert.Equal(other.Id, AttractionConstraintDAO.GetCurrentRemoval(constraints[0]).Inspectorate_Id);
+                    Assert.Equal(new[] { first.Id }, new AttractionConstraintWebDAO(uow).GetWithSortAndSearch(id, "ConstraintReason:true",
+                        new Dictionary<string, SearchItem> { { "ConstraintReason", new SearchItem { Value = "арест" } } }, null).Select(x => x.Id));
+                }
+                finally
+                {
+                    Current.Inspectorate_Id = current;
+                }
+
+                Assert.Equal(new[] { Day, Day.AddDays(3) }, new AttractionTechnicalCheckupWebDAO(uow).GetWithSearchAndSort(id, null, null, null).Select(x => x.CheckupDate.Value));
+                Assert.Equal(db.Inspector.Id, new AttractionTechnicalCheckupDAO(uow).Get(id)[0].Inspector.Id);
+                Assert.Equal(new[] { Day.AddDays(4), Day }, new ExaminationWebDAO(uow).GetExaminationsByAttractionOperationIDWithSortAndSearch(reg.Id, null, null, null).Select(x => x.ExaminationDate.Value));
+                Assert.Single(new ExaminationDAO(uow).GetExaminationsByAttractionOperationID(reg.Id), x => x.ExaminationType != null);
+            }
+        }
+
+        [Fact]
+        public void CheckupsAndReferences_SavedInTransaction_ReadByPersonAndStatement()
+        {
+            using (var db = new Db())
+            {
+                var reg = db.Register(Day);
+                var mark = reg.Attraction.AttractionMark;
+                var checkup = new CheckupRegisteredAttractionOperation { AttractionOperation = reg, OperationDate = Day.AddDays(1), Person = db.Person, Inspector = db.Inspector,
+                    OperationSpecialDocument = { Db.Document(5, "ТО", 7) }, AttractionCheckupResult = new AttractionCheckupResult() };
+                db.Add(checkup);
+                var other = new AttractionCheckupOtherInspectorate { AttractionMark = mark, OperationDate = Day };
+                string error;
+                var otherDao = new AttractionCheckupOtherInspectorateDAO(db.UnitOfWork);
+                otherDao.SaveAttractionCheckupOtherInspectorateOperation(other, db.Inspector.Id, 0, false, out error, 1001, 3, 7, null);
+                var issue = db.Add(new AttractionIssueReferenceOperation { AttractionOperation = reg, OperationDate = Day, EPGUStatement_Id = "R1", PaidAction = { new PaidAction() } });
+                var uow = db.Renew();
+
+                Assert.Equal(new object[] { "", "Вихрь", 1001L }, new object[] { error, new AttractionCheckupOtherInspectorateDAO(uow).GetById(other.Id).AttractionMark.Name, other.Person.Number });
+                var rows = new AttractionCheckupOtherInspectorateViewWebDAO(uow).GetWithSearchAndSort(1001, out int count, null, null, null);
+                Assert.Equal(new object[] { 1, "Вихрь" }, new object[] { count, rows.Single().AttractionName });
+                Assert.Empty(new AttractionCheckupOtherInspectorateViewDAO(uow).Get(1002));
+
+                var checkupDao = new CheckupRegisteredAttractionOperationDAO(uow);
+                Assert.Equal(reg.Id, checkupDao.GetById(checkup.Id).AttractionOperation.Id);
+                Assert.Equal("ТО", checkupDao.GetByAttractionId(reg.Attraction.Id).Single().OperationSpecialDocument.Single().SpecialDocument.SpecialDocumentBlock.Serie);
+                var view = new AttractionCheckupOperationViewDAO(uow);
+                var seen = view.Get(0, "АТ 000042", 1001).Single();
+                Assert.Equal(new object[] { reg.Attraction.Id, "ТО", 7, Day.AddDays(1) }, new object[] { seen.Attraction_Id, seen.Serie, seen.Number, seen.CheckupDate });
+                Assert.Empty(view.Get(0, "нет", 1001));
+                Assert.Equal("SELECT * FROM vwAttractionCheckupOperation WHERE PersonNumber = 1001 AND (Serie is not null OR Number is not null) AND CheckupDate BETWEEN ISNULL('20260310 00:00:00', CheckupDate) AND ISNULL(NULL, CheckupDate)",
+                    view.GetAllSpecialDocumentByPersonNumberQuery(1001, Day.AddHours(5), null));
+
+                var issueDao = new AttractionIssueReferenceOperationDAO(uow);
+                Assert.Equal(new object[] { 1, 2, "Парк" }, new object[] { issueDao.GetById(issue.Id).PaidAction.Count, issue.AttractionOperation.OperationSpecialDocument.Count, issue.AttractionOperation.AttractionInstallationPosition.Name });
+                Assert.Equal(reg.Attraction.Id, issueDao.GetAttractionByEPGUStatementId("R1").Id);
+                Assert.Null(issueDao.GetAttractionByEPGUStatementId("R2"));
+
+                new AttractionCheckupOtherInspectorateDAO(uow).DeleteAttractionCheckupOtherInspectorateOperation(other);
+                checkupDao.DeleteAndCommit(checkup.Id);
+                Assert.Empty(db.Renew().DbSet<GISGMPChargeReference>());
+                Assert.Equal(new[] { reg.Id, issue.Id }, db.UnitOfWork.DbSet<Platform.Core.Data.Operation>().Select(x => x.Id).OrderBy(x => x));
+            }
+        }
+    }
+}
