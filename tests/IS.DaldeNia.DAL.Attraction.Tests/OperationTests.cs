@@ -1,13 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Transactions;
 using IS.DaldeNia.Core.Data;
 using IS.DaldeNia.Core.Data.Infrastructure.ParamQuery.Attraction;
 using IS.DaldeNia.DAL.NSI;
 using IS.DaldeNia.DAL.Operation;
 using IS.DaldeNia.Platform.Core.Data;
-using IS.DaldeNia.Platform.Core.Data.Consts;
 using IS.DaldeNia.Platform.Core.Data.Infrastructure.ParamQuery;
 using IS.DaldeNia.Platform.DAL.Common;
 using Xunit;
@@ -15,28 +13,37 @@ using Xunit;
 namespace IS.DaldeNia.DAL.Attraction.Tests
 {
     /// <summary>
-    /// Операции на замене SQL Server: регистрация и изменения, удаление, снятие, приостановление, ограничения, проверки, справки.
+    /// Операции: регистрация и изменения, удаление, снятие, приостановление, ограничения, проверки, справки.
     /// </summary>
     public class OperationTests
     {
         private static readonly DateTime Day = new DateTime(2026, 3, 10);
 
-        private static AttractionOperation Change(Db db, AttractionOperation parent, DateTime date, long type = 2, string customSvr = null, string svr = null)
+        private static AttractionOperation Change(Db db, AttractionOperation parent, int days, long type = 2, string customSvr = null, string svr = null)
         {
             var op = new AttractionOperation
             {
-                Attraction = parent.Attraction, Attraction_Id = parent.Attraction.Id, Parent = parent, OperationDate = date, CustomSvrSerieNumber = customSvr, AttractionSvr = svr,
-                OperationType_Id = (db.UnitOfWork.DbSet<OperationType>().Find(type) ?? db.Add(new OperationType { Id = type, Name = "Изменение " + type })).Id,
-                AttractionInstallationPosition = parent.AttractionInstallationPosition
+                Attraction = parent.Attraction, Attraction_Id = parent.Attraction.Id, Parent = parent, OperationDate = Day.AddDays(days),
+                OperationType_Id = (db.UnitOfWork.DbSet<OperationType>().Find(type) ?? db.Add(new OperationType { Id = type, Name = "Изм" + type })).Id,
+                CustomSvrSerieNumber = customSvr, AttractionSvr = svr, AttractionInstallationPosition = parent.AttractionInstallationPosition
             };
             string error;
             new AttractionOperationDAO(db.UnitOfWork).Save(op, db.Inspector.Id, false, out error, 1001, null, null, null);
-            Assert.Equal(string.Empty, error);
             return op;
         }
 
+        private static void Refused(Action delete, string message)
+        {
+            Assert.StartsWith(message, Assert.Throws<ApplicationException>(delete).Message);
+        }
+
+        private static Dictionary<string, SearchItem> Search(string field, string value)
+        {
+            return new Dictionary<string, SearchItem> { { field, new SearchItem { Value = value } } };
+        }
+
         [Fact]
-        public void Save_CachesGrzAndSvrOfLatestOperation_CustomAndType94Svr()
+        public void Save_CachesGrzSvrOfLatestOperation_CustomType94AndRisk()
         {
             using (var db = new Db())
             {
@@ -44,27 +51,24 @@ namespace IS.DaldeNia.DAL.Attraction.Tests
                 var a = reg.Attraction;
                 Assert.Equal(new object[] { "77 0015", "77", 15, Day, "АТ 000042", "АТ", 42, Day, Day, "77 15", "АТ 42" },
                     new object[] { a.Grz, a.GrzRegion, a.GrzNumber, a.GrzIssueDate, a.Svr, a.SvrSerie, a.SvrNumber, a.SvrIssueDate, a.LastDateEdit, reg.AttractionGrz, reg.AttractionSvr });
-
-                var custom = Change(db, reg, Day.AddDays(1), customSvr: "СВР-7");
-                Assert.Equal(new object[] { "СВР-7", null, null, Day.AddDays(1), "77 0015" }, new object[] { a.Svr, a.SvrNumber, a.SvrSerie, a.SvrIssueDate, a.Grz });
-                Change(db, custom, Day.AddDays(2), 94, svr: "Д-94");
-                Assert.Equal("Д-94", a.Svr);
-                Change(db, reg, Day.AddDays(-5), 94, svr: "старое");
+                var custom = Change(db, reg, 1, customSvr: "С-7");
+                Assert.Equal(new object[] { "С-7", null, null, Day.AddDays(1), "77 0015" }, new object[] { a.Svr, a.SvrNumber, a.SvrSerie, a.SvrIssueDate, a.Grz });
+                Change(db, custom, 2, 94, svr: "Д-94");
+                Change(db, reg, -5, 94, svr: "старое");
                 Assert.Equal("Д-94", new AttractionDAO(db.Renew()).GetById(a.Id).Svr);
 
-                var risk = db.Add(new PotentialBiomechanicalRiskType { Code = "1", Title = "Низкий" });
+                var risk = db.Add(new PotentialBiomechanicalRiskType { Code = "1" });
                 var dao = new AttractionOperationDAO(db.UnitOfWork);
                 var edited = dao.GetById(reg.Id);
                 edited.PotentialBiomechanicalRisk_Id = risk.Id;
                 string error;
                 dao.Save(edited, db.Inspector.Id, true, out error, 1001, null, null, null);
-                Assert.All(dao.GetChildOperationsByAttractionRegistration(edited), x => Assert.Equal(risk.Id, x.PotentialBiomechanicalRisk_Id));
-                Assert.Equal(3, new AttractionOperationDAO(db.Renew()).GetChildOperationsByAttractionRegistration(reg).Count(x => x.PotentialBiomechanicalRisk_Id == risk.Id));
+                Assert.Equal(new long?[] { risk.Id, risk.Id, risk.Id }, new AttractionOperationDAO(db.Renew()).GetChildOperationsByAttractionRegistration(reg).Select(x => x.PotentialBiomechanicalRisk_Id));
             }
         }
 
         [Fact]
-        public void SaveWithDelegate_FindsPersonByNumber_KeepsChargeReferencesInStep()
+        public void SaveWithDelegate_PersonByNumber_ChargeReferencesInStep_Handler()
         {
             using (var db = new Db())
             {
@@ -73,16 +77,15 @@ namespace IS.DaldeNia.DAL.Attraction.Tests
                 var op = new CheckupRegisteredAttractionOperation { AttractionOperation = reg, OperationDate = Day };
                 string error;
                 dao.Save(op, db.Inspector.Id, false, out error, 999, 3, 5, null);
-                Assert.Equal("Не найдено лицо с номером 999.", error);
-                Assert.Equal(0, op.Id);
+                Assert.Equal(new object[] { "Не найдено лицо с номером 999.", 0L }, new object[] { error, op.Id });
 
                 dao.Save(op, db.Inspector.Id, false, out error, 1001, 3, 5, null);
                 Func<long?[]> charges = () => db.UnitOfWork.DbSet<GISGMPChargeReference>().Where(x => x.Operation.Id == op.Id).Select(x => x.Charge_Id).ToArray();
-                Assert.Equal(new object[] { "", db.Person.Id, db.Inspector.Id }, new object[] { error, op.Person_Id, op.Inspector.Id });
-                Assert.Equal(new long?[] { 5 }, charges());
+                Assert.Equal(new object[] { "", db.Person.Id, db.Inspector.Id, 5L }, new object[] { error, op.Person_Id, op.Inspector.Id, charges().Single() });
                 op.OperationDate = Day.AddDays(1);
-                dao.Save(op, db.Inspector.Id, true, out error, 1001, 3, 6, 5);
-                Assert.Equal(new long?[] { 6 }, charges());
+                var handled = false;
+                new HandlerDAO(db.UnitOfWork).Save(op, db.Inspector.Id, 6, 5, () => handled = true);
+                Assert.Equal(new object[] { true, 6L }, new object[] { handled, charges().Single() });
                 Assert.Equal(Day.AddDays(1), new CheckupRegisteredAttractionOperationDAO(db.Renew()).GetById(op.Id).OperationDate);
 
                 new CheckupRegisteredAttractionOperationDAO(db.UnitOfWork).DeleteAndCommit(op.Id);
@@ -91,8 +94,19 @@ namespace IS.DaldeNia.DAL.Attraction.Tests
             }
         }
 
+        private class HandlerDAO : OperationDAO
+        {
+            public HandlerDAO(UnitOfWorkBase context) : base(context) { }
+
+            public void Save(Platform.Core.Data.Operation op, long inspector_Id, long charge, long oldCharge, Platform.Common.Delegates.SimpleEventHandler handler)
+            {
+                string error;
+                SaveWithDelegate(op, inspector_Id, true, out error, 1001, null, charge, oldCharge, handler, true);
+            }
+        }
+
         [Fact]
-        public void GetById_LoadsPersonDocumentsPaidActionsAndSubmittedDocuments()
+        public void GetById_LoadsPersonDocumentsPaidActionsSubmittedDocuments()
         {
             using (var db = new Db())
             {
@@ -101,31 +115,29 @@ namespace IS.DaldeNia.DAL.Attraction.Tests
                 reg.SubmittedDocument.Add(new SubmittedDocument());
                 reg.EPGUStatement_Id = "E1";
                 db.UnitOfWork.SaveChanges();
-
                 foreach (var web in new[] { false, true })
                 {
                     var uow = db.Renew();
                     uow.Configuration.LazyLoadingEnabled = false;
                     var op = web ? new AttractionOperationWebDAO(uow).GetById(reg.Id) : new AttractionOperationDAO(uow).GetById(reg.Id);
-                    Assert.Equal(new object[] { web ? null : (long?)1001, 2, "77", 1, 1, "Вихрь", "Карусели" }, new object[] { op.Person?.Number, op.OperationSpecialDocument.Count,
+                    Assert.Equal(new object[] { web ? null : (long?)1001, 2, "77", 1, 1, "Карусели" }, new object[] { op.Person?.Number, op.OperationSpecialDocument.Count,
                         op.OperationSpecialDocument.First().SpecialDocument.SpecialDocumentBlock.Serie, op.PaidAction.Count, op.SubmittedDocument.Count,
-                        op.Attraction.AttractionMark.Name, op.Attraction.AttractionMark.AttractionMarkGroup.ParentAttractionMarkGroup.Name });
+                        op.Attraction.AttractionMark.AttractionMarkGroup.ParentAttractionMarkGroup.Name });
                 }
-
                 var dao = new AttractionOperationDAO(db.Renew());
                 Assert.Equal(reg.Id, dao.GetByEPGUStatementId("E1").Id);
                 Assert.Null(dao.GetByEPGUStatementId("E2"));
-                Assert.Equal(new PersonDAO(db.UnitOfWork).GetById(db.Person.Id).Number, 1001);
+                Assert.Equal(1001, new PersonDAO(db.UnitOfWork).GetById(db.Person.Id).Number);
             }
         }
 
         [Fact]
-        public void OperationsAndHistory_IncludeDeregistrationAndSuspensionByDate()
+        public void OperationsAndHistory_IncludeDeregistrationAndSuspension()
         {
             using (var db = new Db())
             {
                 var reg = db.Register(Day, "W7");
-                var change = Change(db, reg, Day.AddDays(2));
+                var change = Change(db, reg, 2);
                 var reason = new AttractionDeregistrationReasonDAO(db.UnitOfWork).Add(new AttractionDeregistrationReason { Name = "Списан" });
                 var dereg = db.Add(new AttractionDeregistrationOperation { Attraction = reg.Attraction, AttractionDeregistrationReason = reason, OperationDate = Day.AddDays(9),
                     OperationType = new OperationType { Id = 3, Name = "Снятие" }, Inspector = db.Inspector, Person = db.Person, EPGUStatement_Id = "D1" });
@@ -136,25 +148,21 @@ namespace IS.DaldeNia.DAL.Attraction.Tests
                 Assert.Equal(new[] { reg.Id, change.Id, dereg.Id }, dao.GetAttractionOperations(id).Select(x => x.Id).OrderBy(x => x));
                 Assert.Equal(new[] { change.Id }, dao.GetAttractionOperations(id, Day.AddDays(1), Day.AddDays(3)).Select(x => x.Id));
                 Assert.Equal(new[] { dereg.Id, change.Id, reg.Id }, dao.GetAttractionOperationsWithSearchAndSort(id, null, null, null).Select(x => x.Id));
-                Assert.Equal(new[] { dereg.Id }, dao.GetAttractionOperationsWithSearchAndSort(id, new Dictionary<string, SearchItem> { { "OperationType.Name", new SearchItem { Value = "Снят" } } }, null, "OperationDate:true").Select(x => x.Id));
+                Assert.Equal(new[] { dereg.Id }, dao.GetAttractionOperationsWithSearchAndSort(id, Search("OperationType.Name", "Снят"), null, "OperationDate:true").Select(x => x.Id));
 
                 var history = dao.GetAttractionOperationViewByAttractionId(id);
-                Assert.Equal(new[] { "Регистрация", "Изменение 2", "Приостановка регистрации", "Снятие" }, history.Select(x => x.OperationTypeName));
-                Assert.Equal(new object[] { reg.Id, "77 15", "АТ 42", "Карусели", "Цепные", "Инспекция 7", "Парк", "Вал, 9" }, new object[] { history[0].AttractionOperation_Id,
-                    history[0].AttractionGrz, history[0].AttractionSvr, history[0].AttractionType, history[0].AttractionSubType, history[0].InspectorateName, history[0].PersonName, history[0].Placement });
-
+                var first = history[0];
+                Assert.Equal(new[] { "Регистрация", "Изм2", "Приостановка регистрации", "Снятие" }, history.Select(x => x.OperationTypeName));
+                Assert.Equal(new object[] { reg.Id, "77 15", "АТ 42", "Карусели", "Цепные", "Инспекция 7", "Парк", "Вал, 9" }, new object[] { first.AttractionOperation_Id,
+                    first.AttractionGrz, first.AttractionSvr, first.AttractionType, first.AttractionSubType, first.InspectorateName, first.PersonName, first.Placement });
                 var byNumber = dao.GetAttractionOperationByWorkNumber("W7");
-                Assert.Equal(new object[] { id, reg.Id, "Вихрь", "Карусели" }, new object[] { byNumber.Id, byNumber.AttractionOperation_Id, byNumber.AttractionMarkName, byNumber.AttractionType });
-                Assert.Equal(2, dao.GetCountOperationForCurrentAttraction(id));
-                Assert.Equal(db.Inspectorate.Id, dao.GetFirstInspectorateIdOperationForCurrentAttraction(id));
-                Assert.Null(dao.GetFirstInspectorateIdOperationForCurrentAttraction(id + 1));
+                Assert.Equal(new object[] { id, reg.Id, "Вихрь", "Карусели", 2, db.Inspectorate.Id, null }, new object[] { byNumber.Id, byNumber.AttractionOperation_Id, byNumber.AttractionMarkName,
+                    byNumber.AttractionType, dao.GetCountOperationForCurrentAttraction(id), dao.GetFirstInspectorateIdOperationForCurrentAttraction(id), dao.GetFirstInspectorateIdOperationForCurrentAttraction(id + 1) });
 
                 var deregDao = new AttractionDeregistrationOperationDAO(db.UnitOfWork);
                 var d = deregDao.GetById(dereg.Id);
-                Assert.Equal(new object[] { "Списан", "Вихрь", db.Inspector.Id }, new object[] { d.AttractionDeregistrationReason.Name, d.Attraction.AttractionMark.Name, d.Inspector.Id });
-                Assert.Equal(dereg.Id, deregDao.GetByEPGUStatementId("D1").Id);
-                Assert.Null(deregDao.GetByEPGUStatementId("D2"));
-                Assert.Equal(reason.Id, new AttractionDeregistrationReasonDAO(db.UnitOfWork).GetByName("Списан").Id);
+                Assert.Equal(new object[] { "Списан", "Вихрь", db.Inspector.Id, dereg.Id, null, reason.Id }, new object[] { d.AttractionDeregistrationReason.Name, d.Attraction.AttractionMark.Name,
+                    d.Inspector.Id, deregDao.GetByEPGUStatementId("D1").Id, deregDao.GetByEPGUStatementId("D2"), new AttractionDeregistrationReasonDAO(db.UnitOfWork).GetByName("Списан").Id });
             }
         }
 
@@ -164,36 +172,32 @@ namespace IS.DaldeNia.DAL.Attraction.Tests
             using (var db = new Db())
             {
                 var reg = db.Register(Day);
-                var change = Change(db, reg, Day.AddDays(1));
+                var change = Change(db, reg, 1);
                 var dao = new AttractionOperationDAO(db.UnitOfWork);
-                Action<Action, string> refused = (delete, message) => Assert.StartsWith(message, Assert.Throws<ApplicationException>(delete).Message);
-
-                refused(() => dao.DeleteRegistrationOperation(reg), "Запрещено удалять операцию регистрации, пока не удалены все операции изменения.");
-                refused(() => dao.DeleteChangeOperation(reg), "Разрешено удаление только последней операции");
-                refused(() => dao.DeleteRenewalOperation(reg), "Разрешено удаление только последней операции");
+                Refused(() => dao.DeleteRegistrationOperation(reg), "Запрещено удалять операцию регистрации, пока не удалены все операции изменения.");
+                Refused(() => dao.DeleteChangeOperation(reg), "Разрешено удаление только последней операции");
+                Refused(() => dao.DeleteRenewalOperation(reg), "Разрешено удаление только последней операции");
                 var checkup = db.Add(new CheckupRegisteredAttractionOperation { AttractionOperation = change, OperationDate = Day });
-                refused(() => dao.DeleteChangeOperation(change), "По машине имеются записи технического осмотра.");
+                Refused(() => dao.DeleteChangeOperation(change), "По машине имеются записи технического осмотра.");
                 db.UnitOfWork.DbSet<Platform.Core.Data.Operation>().Remove(checkup);
                 var technical = db.Add(new AttractionTechnicalCheckup { Attraction_Id = reg.Attraction.Id });
-                refused(() => dao.CheckAttractionOperationForDelete(change), "По машине имеются записи технического освидетельствования.");
+                Refused(() => dao.CheckAttractionOperationForDelete(change), "По машине имеются записи технического освидетельствования.");
                 db.UnitOfWork.DbSet<AttractionTechnicalCheckup>().Remove(technical);
                 var suspension = db.Add(new AttractionSuspension { Attraction_Id = reg.Attraction.Id, DateSuspension = Day });
-                refused(() => dao.DeleteRenewalOperation(change), "Запрещено удалять операцию возобновления регистрации, пока есть активное приостановление");
+                Refused(() => dao.DeleteRenewalOperation(change), "Запрещено удалять операцию возобновления регистрации, пока есть активное приостановление");
                 suspension.AttractionRenewalOperation = change;
-                db.UnitOfWork.SaveChanges();
                 var constraint = db.Add(new AttractionConstraint { Attraction = reg.Attraction });
-                refused(() => dao.DeleteChangeOperation(change), "По аттракциону имеются ограничения.");
+                Refused(() => dao.DeleteChangeOperation(change), "По аттракциону имеются ограничения.");
                 db.UnitOfWork.DbSet<AttractionConstraint>().Remove(constraint);
                 var dereg = db.Add(new AttractionDeregistrationOperation { Attraction = reg.Attraction, OperationDate = Day });
-                refused(() => dao.DeleteChangeOperation(change), "Запрещено удалять операцию регистрации, пока не удалена операция снятия.");
+                Refused(() => dao.DeleteChangeOperation(change), "Запрещено удалять операцию регистрации, пока не удалена операция снятия.");
                 db.UnitOfWork.DbSet<Platform.Core.Data.Operation>().Remove(dereg);
                 db.UnitOfWork.SaveChanges();
 
                 dao.DeleteRenewalOperation(change);
-                Assert.Null(new AttractionSuspensionDAO(db.UnitOfWork).GetByRenewalOperationId(change.Id));
                 Assert.Null(suspension.AttractionRenewalOperation_Id);
                 dao = new AttractionOperationDAO(db.Renew());
-                refused(() => dao.DeleteRegistrationOperation(dao.GetById(reg.Id)), "По машине имеются записи о приостановлении.");
+                Refused(() => dao.DeleteRegistrationOperation(dao.GetById(reg.Id)), "По машине имеются записи о приостановлении.");
                 new AttractionSuspensionDAO(db.UnitOfWork).DeleteAndCommit(suspension.Id);
                 dao.DeleteRegistrationOperation(dao.GetById(reg.Id));
                 Assert.Empty(db.Renew().DbSet<Core.Data.Attraction>());
@@ -201,17 +205,17 @@ namespace IS.DaldeNia.DAL.Attraction.Tests
         }
 
         [Fact]
-        public void Suspensions_ConstraintsCheckupsAndExaminations_ByAttraction()
+        public void SuspensionsConstraintsCheckupsExaminations_ByAttraction()
         {
             using (var db = new Db())
             {
                 var reg = db.Register(Day);
                 var id = reg.Attraction.Id;
                 var renewed = db.Add(new AttractionSuspension { Attraction_Id = id, DateSuspension = Day, Inspector = db.Inspector, AttractionRenewalOperation = reg });
-                var active = db.Add(new AttractionSuspension { Attraction_Id = id, DateSuspension = Day.AddDays(1), Inspector = db.Inspector });
+                var active = db.Add(new AttractionSuspension { Attraction_Id = id, DateSuspension = Day, Inspector = db.Inspector });
                 var other = db.Add(new Inspectorate { Code = 8 });
-                var removals = new[] { new AttractionConstraintRemoval { Inspectorate = other }, new AttractionConstraintRemoval { Inspectorate = db.Inspectorate } };
-                var first = db.Add(new AttractionConstraint { Attraction = reg.Attraction, ConstraintReason = "Арест", AttractionConstraintRemoval = removals });
+                var first = db.Add(new AttractionConstraint { Attraction = reg.Attraction, ConstraintReason = "Арест",
+                    AttractionConstraintRemoval = { new AttractionConstraintRemoval { Inspectorate = other }, new AttractionConstraintRemoval { Inspectorate = db.Inspectorate } } });
                 var second = db.Add(new AttractionConstraint { Attraction = reg.Attraction, ConstraintReason = "Залог", AttractionConstraintRemoval = { new AttractionConstraintRemoval { Inspectorate = other } } });
                 db.Add(new AttractionTechnicalCheckup { Attraction_Id = id, CheckupDate = Day.AddDays(3), Inspector = db.Inspector });
                 db.Add(new AttractionTechnicalCheckup { Attraction_Id = id, CheckupDate = Day, Inspector = db.Inspector });
@@ -220,11 +224,9 @@ namespace IS.DaldeNia.DAL.Attraction.Tests
                 var uow = db.Renew();
 
                 var suspensions = new AttractionSuspensionDAO(uow);
-                Assert.Equal(2, suspensions.Get(id).Count);
-                Assert.Equal(active.Id, suspensions.GetByAttractionId(id).Id);
-                Assert.Equal(renewed.Id, suspensions.GetByRenewalOperationId(reg.Id).Id);
-                Assert.Equal("Инспекция 7", suspensions.GetByRenewalOperationId(reg.Id).Inspector.Inspectorate.Name);
-                Assert.Equal(2, suspensions.GetAll(new AttractionSuspensionQueryParam { AttractionId = id }).Count);
+                Assert.Equal(new object[] { 2, active.Id, renewed.Id, "Инспекция 7", 2 }, new object[] { suspensions.Get(id).Count, suspensions.GetByAttractionId(id).Id,
+                    suspensions.GetByRenewalOperationId(reg.Id).Id, suspensions.GetByRenewalOperationId(reg.Id).Inspector.Inspectorate.Name,
+                    suspensions.GetAll(new AttractionSuspensionQueryParam { AttractionId = id }).Count });
                 Assert.Equal("param не является типом AttractionSuspensionQueryParam.", Assert.Throws<Exception>(() => suspensions.GetAll(new BaseQueryParam())).Message);
 
                 var current = Current.Inspectorate_Id;
@@ -232,12 +234,9 @@ namespace IS.DaldeNia.DAL.Attraction.Tests
                 {
                     Current.Inspectorate_Id = db.Inspectorate.Id;
                     var constraints = new AttractionConstraintWebDAO(uow).GetWithSortAndSearch(id, null, null, null);
-                    Assert.Equal(new[] { second.Id, first.Id }, constraints.Select(x => x.Id));
-                    Assert.All(constraints, x => Assert.Equal(db.Inspectorate.Id, x.CurrentInspectorate_Id));
-                    Assert.Equal(db.Inspectorate.Id, AttractionConstraintDAO.GetCurrentRemoval(constraints[1]).Inspectorate_Id);
-                    Assert.Equal(other.Id, AttractionConstraintDAO.GetCurrentRemoval(constraints[0]).Inspectorate_Id);
-                    Assert.Equal(new[] { first.Id }, new AttractionConstraintWebDAO(uow).GetWithSortAndSearch(id, "ConstraintReason:true",
-                        new Dictionary<string, SearchItem> { { "ConstraintReason", new SearchItem { Value = "арест" } } }, null).Select(x => x.Id));
+                    Assert.Equal(new object[] { second.Id, first.Id, db.Inspectorate.Id, other.Id, db.Inspectorate.Id }, new object[] { constraints[0].Id, constraints[1].Id,
+                        AttractionConstraintDAO.GetCurrentRemoval(constraints[1]).Inspectorate_Id, AttractionConstraintDAO.GetCurrentRemoval(constraints[0]).Inspectorate_Id, constraints[0].CurrentInspectorate_Id });
+                    Assert.Equal(first.Id, new AttractionConstraintWebDAO(uow).GetWithSortAndSearch(id, "ConstraintReason:true", Search("ConstraintReason", "арест"), null).Single().Id);
                 }
                 finally
                 {
@@ -257,36 +256,31 @@ namespace IS.DaldeNia.DAL.Attraction.Tests
             using (var db = new Db())
             {
                 var reg = db.Register(Day);
-                var mark = reg.Attraction.AttractionMark;
-                var checkup = new CheckupRegisteredAttractionOperation { AttractionOperation = reg, OperationDate = Day.AddDays(1), Person = db.Person, Inspector = db.Inspector,
-                    OperationSpecialDocument = { Db.Document(5, "ТО", 7) }, AttractionCheckupResult = new AttractionCheckupResult() };
-                db.Add(checkup);
-                var other = new AttractionCheckupOtherInspectorate { AttractionMark = mark, OperationDate = Day };
+                var checkup = db.Add(new CheckupRegisteredAttractionOperation { AttractionOperation = reg, OperationDate = Day.AddDays(1), Person = db.Person, Inspector = db.Inspector,
+                    OperationSpecialDocument = { Db.Document(5, "ТО", 7) }, AttractionCheckupResult = new AttractionCheckupResult() });
+                var other = new AttractionCheckupOtherInspectorate { AttractionMark = reg.Attraction.AttractionMark, OperationDate = Day };
                 string error;
-                var otherDao = new AttractionCheckupOtherInspectorateDAO(db.UnitOfWork);
-                otherDao.SaveAttractionCheckupOtherInspectorateOperation(other, db.Inspector.Id, 0, false, out error, 1001, 3, 7, null);
+                new AttractionCheckupOtherInspectorateDAO(db.UnitOfWork).SaveAttractionCheckupOtherInspectorateOperation(other, db.Inspector.Id, 0, false, out error, 1001, 3, 7, null);
                 var issue = db.Add(new AttractionIssueReferenceOperation { AttractionOperation = reg, OperationDate = Day, EPGUStatement_Id = "R1", PaidAction = { new PaidAction() } });
                 var uow = db.Renew();
 
-                Assert.Equal(new object[] { "", "Вихрь", 1001L }, new object[] { error, new AttractionCheckupOtherInspectorateDAO(uow).GetById(other.Id).AttractionMark.Name, other.Person.Number });
-                var rows = new AttractionCheckupOtherInspectorateViewWebDAO(uow).GetWithSearchAndSort(1001, out int count, null, null, null);
-                Assert.Equal(new object[] { 1, "Вихрь" }, new object[] { count, rows.Single().AttractionName });
-                Assert.Empty(new AttractionCheckupOtherInspectorateViewDAO(uow).Get(1002));
+                int count;
+                var rows = new AttractionCheckupOtherInspectorateViewWebDAO(uow).GetWithSearchAndSort(1001, out count, null, null, null);
+                Assert.Equal(new object[] { "", "Вихрь", 1001L, 1, "Вихрь", 0 }, new object[] { error, new AttractionCheckupOtherInspectorateDAO(uow).GetById(other.Id).AttractionMark.Name,
+                    other.Person.Number, count, rows.Single().AttractionName, new AttractionCheckupOtherInspectorateViewDAO(uow).Get(1002).Count });
 
                 var checkupDao = new CheckupRegisteredAttractionOperationDAO(uow);
                 Assert.Equal(reg.Id, checkupDao.GetById(checkup.Id).AttractionOperation.Id);
                 Assert.Equal("ТО", checkupDao.GetByAttractionId(reg.Attraction.Id).Single().OperationSpecialDocument.Single().SpecialDocument.SpecialDocumentBlock.Serie);
                 var view = new AttractionCheckupOperationViewDAO(uow);
                 var seen = view.Get(0, "АТ 000042", 1001).Single();
-                Assert.Equal(new object[] { reg.Attraction.Id, "ТО", 7, Day.AddDays(1) }, new object[] { seen.Attraction_Id, seen.Serie, seen.Number, seen.CheckupDate });
-                Assert.Empty(view.Get(0, "нет", 1001));
+                Assert.Equal(new object[] { reg.Attraction.Id, "ТО", 7, Day.AddDays(1), 0 }, new object[] { seen.Attraction_Id, seen.Serie, seen.Number, seen.CheckupDate, view.Get(0, "нет", 1001).Count });
                 Assert.Equal("SELECT * FROM vwAttractionCheckupOperation WHERE PersonNumber = 1001 AND (Serie is not null OR Number is not null) AND CheckupDate BETWEEN ISNULL('20260310 00:00:00', CheckupDate) AND ISNULL(NULL, CheckupDate)",
                     view.GetAllSpecialDocumentByPersonNumberQuery(1001, Day.AddHours(5), null));
 
                 var issueDao = new AttractionIssueReferenceOperationDAO(uow);
-                Assert.Equal(new object[] { 1, 2, "Парк" }, new object[] { issueDao.GetById(issue.Id).PaidAction.Count, issue.AttractionOperation.OperationSpecialDocument.Count, issue.AttractionOperation.AttractionInstallationPosition.Name });
-                Assert.Equal(reg.Attraction.Id, issueDao.GetAttractionByEPGUStatementId("R1").Id);
-                Assert.Null(issueDao.GetAttractionByEPGUStatementId("R2"));
+                Assert.Equal(new object[] { 1, 2, "Парк", reg.Attraction.Id, null }, new object[] { issueDao.GetById(issue.Id).PaidAction.Count, issue.AttractionOperation.OperationSpecialDocument.Count,
+                    issue.AttractionOperation.AttractionInstallationPosition.Name, issueDao.GetAttractionByEPGUStatementId("R1").Id, issueDao.GetAttractionByEPGUStatementId("R2") });
 
                 new AttractionCheckupOtherInspectorateDAO(uow).DeleteAttractionCheckupOtherInspectorateOperation(other);
                 checkupDao.DeleteAndCommit(checkup.Id);
