@@ -37,8 +37,11 @@ namespace IS.DaldeNia.DAL.Common
 
             modelBuilder.Entity<Operation>().HasOptional(x => x.OperationType).WithMany().HasForeignKey(x => x.OperationType_Id);
             modelBuilder.Entity<Operation>().HasOptional(x => x.Person).WithMany().HasForeignKey(x => x.Person_Id);
-            // Спец. документы операции удаляются вместе с ней (удаление операции их не трогает).
+            // Спец. документы, платные действия и представленные документы операции удаляются вместе с ней
+            // (код удаления операций сам их не удаляет).
             modelBuilder.Entity<Operation>().HasMany(x => x.OperationSpecialDocument).WithOptional().Map(x => x.MapKey("Operation_Id")).WillCascadeOnDelete(true);
+            modelBuilder.Entity<Operation>().HasMany(x => x.PaidAction).WithOptional().Map(x => x.MapKey("Operation_Id")).WillCascadeOnDelete(true);
+            modelBuilder.Entity<Operation>().HasMany(x => x.SubmittedDocument).WithOptional().Map(x => x.MapKey("Operation_Id")).WillCascadeOnDelete(true);
             modelBuilder.Entity<AttractionOperation>().HasOptional(x => x.Attraction).WithMany().HasForeignKey(x => x.Attraction_Id);
             modelBuilder.Entity<AttractionOperation>().HasOptional(x => x.PotentialBiomechanicalRiskType).WithMany().HasForeignKey(x => x.PotentialBiomechanicalRisk_Id);
             modelBuilder.Entity<AttractionOperation>().HasOptional(x => x.Parent).WithMany(x => x.Child).Map(x => x.MapKey("Parent_Id"));

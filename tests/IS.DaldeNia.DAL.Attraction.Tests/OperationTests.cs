@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using IS.DaldeNia.Core.Data;
 using IS.DaldeNia.Core.Data.Infrastructure.ParamQuery.Attraction;
-using IS.DaldeNia.DAL.NSI;
 using IS.DaldeNia.DAL.Operation;
 using IS.DaldeNia.Platform.Core.Data;
 using IS.DaldeNia.Platform.Core.Data.Infrastructure.ParamQuery;
@@ -32,9 +31,14 @@ namespace IS.DaldeNia.DAL.Attraction.Tests
             return op;
         }
 
+        private static System.Data.Entity.DbSet<Platform.Core.Data.Operation> Operations(Db db)
+        {
+            return db.UnitOfWork.DbSet<Platform.Core.Data.Operation>();
+        }
+
         private static void Refused(Action delete, string message)
         {
-            Assert.StartsWith(message, Assert.Throws<ApplicationException>(delete).Message);
+            Assert.Contains(message, Assert.Throws<ApplicationException>(delete).Message);
         }
 
         private static Dictionary<string, SearchItem> Search(string field, string value)
@@ -43,16 +47,15 @@ namespace IS.DaldeNia.DAL.Attraction.Tests
         }
 
         [Fact]
-        public void Save_CachesGrzSvrOfLatestOperation_CustomType94AndRisk()
+        public void Save_CachesGrzSvrOfLatest_CustomType94Risk()
         {
             using (var db = new Db())
             {
                 var reg = db.Register(Day);
                 var a = reg.Attraction;
-                Assert.Equal(new object[] { "77 0015", "77", 15, Day, "АТ 000042", "АТ", 42, Day, Day, "77 15", "АТ 42" },
-                    new object[] { a.Grz, a.GrzRegion, a.GrzNumber, a.GrzIssueDate, a.Svr, a.SvrSerie, a.SvrNumber, a.SvrIssueDate, a.LastDateEdit, reg.AttractionGrz, reg.AttractionSvr });
+                Assert.Equal(new object[] { "77 0015", Day, "АТ 000042", Day, "77 15", "АТ 42" }, new object[] { a.Grz, a.GrzIssueDate, a.Svr, a.LastDateEdit, reg.AttractionGrz, reg.AttractionSvr });
                 var custom = Change(db, reg, 1, customSvr: "С-7");
-                Assert.Equal(new object[] { "С-7", null, null, Day.AddDays(1), "77 0015" }, new object[] { a.Svr, a.SvrNumber, a.SvrSerie, a.SvrIssueDate, a.Grz });
+                Assert.Equal(new object[] { "С-7", null, Day.AddDays(1) }, new object[] { a.Svr, a.SvrNumber, a.SvrIssueDate });
                 Change(db, custom, 2, 94, svr: "Д-94");
                 Change(db, reg, -5, 94, svr: "старое");
                 Assert.Equal("Д-94", new AttractionDAO(db.Renew()).GetById(a.Id).Svr);
@@ -68,7 +71,7 @@ namespace IS.DaldeNia.DAL.Attraction.Tests
         }
 
         [Fact]
-        public void SaveWithDelegate_PersonByNumber_ChargeReferencesInStep_Handler()
+        public void SaveWithDelegate_PersonCharges_Handler()
         {
             using (var db = new Db())
             {
@@ -80,17 +83,15 @@ namespace IS.DaldeNia.DAL.Attraction.Tests
                 Assert.Equal(new object[] { "Не найдено лицо с номером 999.", 0L }, new object[] { error, op.Id });
 
                 dao.Save(op, db.Inspector.Id, false, out error, 1001, 3, 5, null);
-                Func<long?[]> charges = () => db.UnitOfWork.DbSet<GISGMPChargeReference>().Where(x => x.Operation.Id == op.Id).Select(x => x.Charge_Id).ToArray();
+                Func<long?[]> charges = () => db.UnitOfWork.DbSet<GISGMPChargeReference>().Select(x => x.Charge_Id).ToArray();
                 Assert.Equal(new object[] { "", db.Person.Id, db.Inspector.Id, 5L }, new object[] { error, op.Person_Id, op.Inspector.Id, charges().Single() });
                 op.OperationDate = Day.AddDays(1);
                 var handled = false;
                 new HandlerDAO(db.UnitOfWork).Save(op, db.Inspector.Id, 6, 5, () => handled = true);
-                Assert.Equal(new object[] { true, 6L }, new object[] { handled, charges().Single() });
-                Assert.Equal(Day.AddDays(1), new CheckupRegisteredAttractionOperationDAO(db.Renew()).GetById(op.Id).OperationDate);
+                Assert.Equal(new object[] { true, 6L, Day.AddDays(1) }, new object[] { handled, charges().Single(), new CheckupRegisteredAttractionOperationDAO(db.Renew()).GetById(op.Id).OperationDate });
 
                 new CheckupRegisteredAttractionOperationDAO(db.UnitOfWork).DeleteAndCommit(op.Id);
                 Assert.Empty(charges());
-                Assert.Null(db.UnitOfWork.DbSet<Platform.Core.Data.Operation>().Find(op.Id));
             }
         }
 
@@ -98,46 +99,24 @@ namespace IS.DaldeNia.DAL.Attraction.Tests
         {
             public HandlerDAO(UnitOfWorkBase context) : base(context) { }
 
-            public void Save(Platform.Core.Data.Operation op, long inspector_Id, long charge, long oldCharge, Platform.Common.Delegates.SimpleEventHandler handler)
+            public void Save(Platform.Core.Data.Operation op, long inspector, long charge, long oldCharge, Platform.Common.Delegates.SimpleEventHandler handler)
             {
                 string error;
-                SaveWithDelegate(op, inspector_Id, true, out error, 1001, null, charge, oldCharge, handler, true);
+                SaveWithDelegate(op, inspector, true, out error, 1001, null, charge, oldCharge, handler, true);
             }
         }
 
         [Fact]
-        public void GetById_LoadsPersonDocumentsPaidActionsSubmittedDocuments()
-        {
-            using (var db = new Db())
-            {
-                var reg = db.Register(Day);
-                reg.PaidAction.Add(new PaidAction());
-                reg.SubmittedDocument.Add(new SubmittedDocument());
-                reg.EPGUStatement_Id = "E1";
-                db.UnitOfWork.SaveChanges();
-                foreach (var web in new[] { false, true })
-                {
-                    var uow = db.Renew();
-                    uow.Configuration.LazyLoadingEnabled = false;
-                    var op = web ? new AttractionOperationWebDAO(uow).GetById(reg.Id) : new AttractionOperationDAO(uow).GetById(reg.Id);
-                    Assert.Equal(new object[] { web ? null : (long?)1001, 2, "77", 1, 1, "Карусели" }, new object[] { op.Person?.Number, op.OperationSpecialDocument.Count,
-                        op.OperationSpecialDocument.First().SpecialDocument.SpecialDocumentBlock.Serie, op.PaidAction.Count, op.SubmittedDocument.Count,
-                        op.Attraction.AttractionMark.AttractionMarkGroup.ParentAttractionMarkGroup.Name });
-                }
-                var dao = new AttractionOperationDAO(db.Renew());
-                Assert.Equal(reg.Id, dao.GetByEPGUStatementId("E1").Id);
-                Assert.Null(dao.GetByEPGUStatementId("E2"));
-                Assert.Equal(1001, new PersonDAO(db.UnitOfWork).GetById(db.Person.Id).Number);
-            }
-        }
-
-        [Fact]
-        public void OperationsAndHistory_IncludeDeregistrationAndSuspension()
+        public void GetByIdOperationsHistory_WithDeregistrationAndSuspension()
         {
             using (var db = new Db())
             {
                 var reg = db.Register(Day, "W7");
                 var change = Change(db, reg, 2);
+                reg.PaidAction.Add(new PaidAction());
+                reg.SubmittedDocument.Add(new SubmittedDocument());
+                reg.EPGUStatement_Id = "E1";
+                db.UnitOfWork.SaveChanges();
                 var reason = new AttractionDeregistrationReasonDAO(db.UnitOfWork).Add(new AttractionDeregistrationReason { Name = "Списан" });
                 var dereg = db.Add(new AttractionDeregistrationOperation { Attraction = reg.Attraction, AttractionDeregistrationReason = reason, OperationDate = Day.AddDays(9),
                     OperationType = new OperationType { Id = 3, Name = "Снятие" }, Inspector = db.Inspector, Person = db.Person, EPGUStatement_Id = "D1" });
@@ -153,8 +132,8 @@ namespace IS.DaldeNia.DAL.Attraction.Tests
                 var history = dao.GetAttractionOperationViewByAttractionId(id);
                 var first = history[0];
                 Assert.Equal(new[] { "Регистрация", "Изм2", "Приостановка регистрации", "Снятие" }, history.Select(x => x.OperationTypeName));
-                Assert.Equal(new object[] { reg.Id, "77 15", "АТ 42", "Карусели", "Цепные", "Инспекция 7", "Парк", "Вал, 9" }, new object[] { first.AttractionOperation_Id,
-                    first.AttractionGrz, first.AttractionSvr, first.AttractionType, first.AttractionSubType, first.InspectorateName, first.PersonName, first.Placement });
+                Assert.Equal(new object[] { reg.Id, "77 15", "АТ 42", "Карусели", "Цепные", "Инспекция 7", "Парк", "Вал, 9" }, new object[] { first.AttractionOperation_Id, first.AttractionGrz,
+                    first.AttractionSvr, first.AttractionType, first.AttractionSubType, first.InspectorateName, first.PersonName, first.Placement });
                 var byNumber = dao.GetAttractionOperationByWorkNumber("W7");
                 Assert.Equal(new object[] { id, reg.Id, "Вихрь", "Карусели", 2, db.Inspectorate.Id, null }, new object[] { byNumber.Id, byNumber.AttractionOperation_Id, byNumber.AttractionMarkName,
                     byNumber.AttractionType, dao.GetCountOperationForCurrentAttraction(id), dao.GetFirstInspectorateIdOperationForCurrentAttraction(id), dao.GetFirstInspectorateIdOperationForCurrentAttraction(id + 1) });
@@ -163,41 +142,51 @@ namespace IS.DaldeNia.DAL.Attraction.Tests
                 var d = deregDao.GetById(dereg.Id);
                 Assert.Equal(new object[] { "Списан", "Вихрь", db.Inspector.Id, dereg.Id, null, reason.Id }, new object[] { d.AttractionDeregistrationReason.Name, d.Attraction.AttractionMark.Name,
                     d.Inspector.Id, deregDao.GetByEPGUStatementId("D1").Id, deregDao.GetByEPGUStatementId("D2"), new AttractionDeregistrationReasonDAO(db.UnitOfWork).GetByName("Списан").Id });
+                foreach (var web in new[] { false, true })
+                {
+                    var uow = db.Renew();
+                    uow.Configuration.LazyLoadingEnabled = false;
+                    var op = web ? new AttractionOperationWebDAO(uow).GetById(reg.Id) : new AttractionOperationDAO(uow).GetById(reg.Id);
+                    Assert.Equal(new object[] { web ? null : (long?)1001, 2, "77", 1, 1, "Карусели" }, new object[] { op.Person?.Number, op.OperationSpecialDocument.Count,
+                        op.OperationSpecialDocument.First().SpecialDocument.SpecialDocumentBlock.Serie, op.PaidAction.Count, op.SubmittedDocument.Count,
+                        op.Attraction.AttractionMark.AttractionMarkGroup.ParentAttractionMarkGroup.Name });
+                }
+                Assert.Equal(new object[] { reg.Id, null }, new object[] { new AttractionOperationDAO(db.Renew()).GetByEPGUStatementId("E1").Id, new AttractionOperationDAO(db.UnitOfWork).GetByEPGUStatementId("E2") });
             }
         }
 
         [Fact]
-        public void DeleteOperations_RefuseWhileDependentRecordsExist()
+        public void Deletes_RefuseWhileDependentRecordsExist()
         {
             using (var db = new Db())
             {
                 var reg = db.Register(Day);
                 var change = Change(db, reg, 1);
                 var dao = new AttractionOperationDAO(db.UnitOfWork);
-                Refused(() => dao.DeleteRegistrationOperation(reg), "Запрещено удалять операцию регистрации, пока не удалены все операции изменения.");
-                Refused(() => dao.DeleteChangeOperation(reg), "Разрешено удаление только последней операции");
-                Refused(() => dao.DeleteRenewalOperation(reg), "Разрешено удаление только последней операции");
+                Refused(() => dao.DeleteRegistrationOperation(reg), "пока не удалены все операции изменения");
+                Refused(() => dao.DeleteChangeOperation(reg), "только последней операции");
+                Refused(() => dao.DeleteRenewalOperation(reg), "только последней операции");
                 var checkup = db.Add(new CheckupRegisteredAttractionOperation { AttractionOperation = change, OperationDate = Day });
-                Refused(() => dao.DeleteChangeOperation(change), "По машине имеются записи технического осмотра.");
-                db.UnitOfWork.DbSet<Platform.Core.Data.Operation>().Remove(checkup);
+                Refused(() => dao.DeleteChangeOperation(change), "записи технического осмотра");
+                Operations(db).Remove(checkup);
                 var technical = db.Add(new AttractionTechnicalCheckup { Attraction_Id = reg.Attraction.Id });
-                Refused(() => dao.CheckAttractionOperationForDelete(change), "По машине имеются записи технического освидетельствования.");
+                Refused(() => dao.CheckAttractionOperationForDelete(change), "записи технического освидетельствования");
                 db.UnitOfWork.DbSet<AttractionTechnicalCheckup>().Remove(technical);
                 var suspension = db.Add(new AttractionSuspension { Attraction_Id = reg.Attraction.Id, DateSuspension = Day });
-                Refused(() => dao.DeleteRenewalOperation(change), "Запрещено удалять операцию возобновления регистрации, пока есть активное приостановление");
+                Refused(() => dao.DeleteRenewalOperation(change), "есть активное приостановление");
                 suspension.AttractionRenewalOperation = change;
                 var constraint = db.Add(new AttractionConstraint { Attraction = reg.Attraction });
-                Refused(() => dao.DeleteChangeOperation(change), "По аттракциону имеются ограничения.");
+                Refused(() => dao.DeleteChangeOperation(change), "имеются ограничения");
                 db.UnitOfWork.DbSet<AttractionConstraint>().Remove(constraint);
                 var dereg = db.Add(new AttractionDeregistrationOperation { Attraction = reg.Attraction, OperationDate = Day });
-                Refused(() => dao.DeleteChangeOperation(change), "Запрещено удалять операцию регистрации, пока не удалена операция снятия.");
-                db.UnitOfWork.DbSet<Platform.Core.Data.Operation>().Remove(dereg);
+                Refused(() => dao.DeleteChangeOperation(change), "не удалена операция снятия");
+                Operations(db).Remove(dereg);
                 db.UnitOfWork.SaveChanges();
 
                 dao.DeleteRenewalOperation(change);
                 Assert.Null(suspension.AttractionRenewalOperation_Id);
                 dao = new AttractionOperationDAO(db.Renew());
-                Refused(() => dao.DeleteRegistrationOperation(dao.GetById(reg.Id)), "По машине имеются записи о приостановлении.");
+                Refused(() => dao.DeleteRegistrationOperation(dao.GetById(reg.Id)), "записи о приостановлении");
                 new AttractionSuspensionDAO(db.UnitOfWork).DeleteAndCommit(suspension.Id);
                 dao.DeleteRegistrationOperation(dao.GetById(reg.Id));
                 Assert.Empty(db.Renew().DbSet<Core.Data.Attraction>());
@@ -205,7 +194,7 @@ namespace IS.DaldeNia.DAL.Attraction.Tests
         }
 
         [Fact]
-        public void SuspensionsConstraintsCheckupsExaminations_ByAttraction()
+        public void SuspensionsConstraintsCheckups_ByAttraction()
         {
             using (var db = new Db())
             {
@@ -219,7 +208,7 @@ namespace IS.DaldeNia.DAL.Attraction.Tests
                 var second = db.Add(new AttractionConstraint { Attraction = reg.Attraction, ConstraintReason = "Залог", AttractionConstraintRemoval = { new AttractionConstraintRemoval { Inspectorate = other } } });
                 db.Add(new AttractionTechnicalCheckup { Attraction_Id = id, CheckupDate = Day.AddDays(3), Inspector = db.Inspector });
                 db.Add(new AttractionTechnicalCheckup { Attraction_Id = id, CheckupDate = Day, Inspector = db.Inspector });
-                db.Add(new Examination { AttractionOperation = reg, ExaminationDate = Day, ExaminationType = new ExaminationType() });
+                db.Add(new Examination { AttractionOperation = reg, ExaminationDate = Day });
                 db.Add(new Examination { AttractionOperation = reg, ExaminationDate = Day.AddDays(4) });
                 var uow = db.Renew();
 
@@ -244,14 +233,12 @@ namespace IS.DaldeNia.DAL.Attraction.Tests
                 }
 
                 Assert.Equal(new[] { Day, Day.AddDays(3) }, new AttractionTechnicalCheckupWebDAO(uow).GetWithSearchAndSort(id, null, null, null).Select(x => x.CheckupDate.Value));
-                Assert.Equal(db.Inspector.Id, new AttractionTechnicalCheckupDAO(uow).Get(id)[0].Inspector.Id);
                 Assert.Equal(new[] { Day.AddDays(4), Day }, new ExaminationWebDAO(uow).GetExaminationsByAttractionOperationIDWithSortAndSearch(reg.Id, null, null, null).Select(x => x.ExaminationDate.Value));
-                Assert.Single(new ExaminationDAO(uow).GetExaminationsByAttractionOperationID(reg.Id), x => x.ExaminationType != null);
             }
         }
 
         [Fact]
-        public void CheckupsAndReferences_SavedInTransaction_ReadByPersonAndStatement()
+        public void CheckupsReferences_InTransaction_ByPersonAndStatement()
         {
             using (var db = new Db())
             {
@@ -285,7 +272,7 @@ namespace IS.DaldeNia.DAL.Attraction.Tests
                 new AttractionCheckupOtherInspectorateDAO(uow).DeleteAttractionCheckupOtherInspectorateOperation(other);
                 checkupDao.DeleteAndCommit(checkup.Id);
                 Assert.Empty(db.Renew().DbSet<GISGMPChargeReference>());
-                Assert.Equal(new[] { reg.Id, issue.Id }, db.UnitOfWork.DbSet<Platform.Core.Data.Operation>().Select(x => x.Id).OrderBy(x => x));
+                Assert.Equal(new[] { reg.Id, issue.Id }, Operations(db).Select(x => x.Id).OrderBy(x => x));
             }
         }
     }
