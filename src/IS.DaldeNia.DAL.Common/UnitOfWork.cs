@@ -1,5 +1,6 @@
 namespace IS.DaldeNia.DAL.Common
 {
+    using System.ComponentModel.DataAnnotations.Schema;
     using System.Data.Common;
     using System.Data.Entity;
     using IS.DaldeNia.Core.Data;
@@ -53,7 +54,7 @@ namespace IS.DaldeNia.DAL.Common
             modelBuilder.Entity<AttractionSuspensionReason>();
             modelBuilder.Entity<AttractionInstallationPositionType>();
             modelBuilder.Entity<OdopmMessage>();
-            modelBuilder.Entity<RegionOption>();
+            modelBuilder.Entity<RegionOption>().Property(x => x.Id).HasDatabaseGeneratedOption(DatabaseGeneratedOption.None);
             modelBuilder.Entity<GISGMPChargeReference>();
         }
     }
