@@ -1,10 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using IS.DaldeNia.Core.Data;
-using IS.DaldeNia.DAL.Attraction;
 using IS.DaldeNia.DAL.Common;
 using IS.DaldeNia.Platform.Core.Data;
 using IS.DaldeNia.Platform.Core.Data.Consts;
+using IS.DaldeNia.Platform.Core.Data.Infrastructure.ParamQuery;
 using SqlServerStandIn;
 using Xunit;
 
@@ -13,9 +15,7 @@ using Xunit;
 
 namespace IS.DaldeNia.DAL.Attraction.Tests
 {
-    /// <summary>
-    /// Свежая БД на замене SQL Server с инспекцией, инспектором и лицом №1001.
-    /// </summary>
+    // Свежая БД на замене SQL Server с инспекцией, инспектором и лицом №1001.
     public sealed class Db : IDisposable
     {
         private readonly string _file = Path.GetTempFileName();
@@ -42,18 +42,14 @@ namespace IS.DaldeNia.DAL.Attraction.Tests
             return entity;
         }
 
-        /// <summary>
-        /// Новая единица работы над той же БД (ничего не закешировано), как при следующем запросе страницы.
-        /// </summary>
+        // Новая единица работы над той же БД (ничего не закешировано), как при следующем запросе страницы.
         public UnitOfWork Renew()
         {
             UnitOfWork.Dispose();
             return UnitOfWork = new UnitOfWork(Connection);
         }
 
-        /// <summary>
-        /// Регистрация аттракциона марки группы "Карусели / Цепные" с ГРЗ 77 0015 и СВР АТ 000042.
-        /// </summary>
+        // Регистрация аттракциона марки группы "Карусели / Цепные" с ГРЗ 77 0015 и СВР АТ 000042.
         public AttractionOperation Register(DateTime date, string workNumber = "W1")
         {
             var group = new AttractionMarkGroup { Name = "Карусели" };
@@ -84,6 +80,24 @@ namespace IS.DaldeNia.DAL.Attraction.Tests
                 HasSpecialDocument = true,
                 SpecialDocument = new SpecialDocument { Number = number, SerieNumber = serie + " " + number, SpecialDocumentBlock = new SpecialDocumentBlock { Serie = serie } }
             };
+        }
+
+        // Поиск по одному полю, как его передаёт страница.
+        public static Dictionary<string, SearchItem> Search(string field, string value)
+        {
+            return new Dictionary<string, SearchItem> { { field, new SearchItem { Value = value } } };
+        }
+
+        // Is("a|b", x, y): x даёт a, y - b.
+        public static void Is(string expected, params object[] values)
+        {
+            Assert.Equal(expected, string.Join("|", values));
+        }
+
+        // Значения поля path элементов списка через запятую.
+        public static string N(IEnumerable<object> list, string path = "Name")
+        {
+            return string.Join(",", list.Select(x => path.Split('.').Aggregate(x, (o, p) => o?.GetType().GetProperty(p).GetValue(o))));
         }
 
         public void Dispose()

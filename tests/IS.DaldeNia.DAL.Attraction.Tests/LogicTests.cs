@@ -1,18 +1,15 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Text.RegularExpressions;
 using IS.DaldeNia.Core.Data;
 using IS.DaldeNia.DAL.Attraction.Infrastructure;
-using IS.DaldeNia.Platform.Core.Data.Infrastructure.ParamQuery;
 using IS.DaldeNia.Platform.DAL.Common;
 using Xunit;
+using static IS.DaldeNia.DAL.Attraction.Tests.Db;
 
 namespace IS.DaldeNia.DAL.Attraction.Tests
 {
-    /// <summary>
-    /// Логика, которой не нужна БД: тексты запросов, дерево групп, сообщения, поиск и сортировка.
-    /// </summary>
+    // Логика без обращения к БД: тексты запросов, дерево групп, сообщения, поиск и сортировка.
     public class LogicTests
     {
         private const string Base = "SELECT * FROM vwAttraction WHERE ID>0 ";
@@ -34,27 +31,6 @@ namespace IS.DaldeNia.DAL.Attraction.Tests
             Assert.Equal(Base + " AND (AttractionIdentity = {4} OR Attraction_Id = {4})",
                 SqlQueryCreater.BuildAttractionSqlQuery(5, 2, from, from, from, from, out p, true, 77));
             Assert.Equal(77L, p[4]);
-        }
-
-        [Fact]
-        public void AttractionViewQueries_JoinGivenConditionsWithNumberedParameters()
-        {
-            using (var db = new Db())
-            {
-                var dao = new AttractionViewDAO(db.UnitOfWork);
-                object[] p;
-                Assert.Equal("SELECT * FROM vwAttraction WHERE Inspectorate_Id = {0} AND TechnicalEndCheckupDate <= {1} AND TechnicalEndCheckupDate > {2} AND IsArchive = {3}",
-                    dao.GetQueryAttractionView(new ParamsForQuery { Inspectorate_Id = 5, EndCheckupDate = new DateTime(2026, 3, 4, 5, 6, 7), EndCheckupDateFrom = new DateTime(2026, 1, 2), IsArchive = 0 }, out p));
-                Assert.Equal(new object[] { 5L, "20260304 05:06:07", "20260102 00:00:00", 0 }, p);
-                Assert.Equal("SELECT * FROM vwAttraction", dao.GetQueryAttractionView(new ParamsForQuery(), out p));
-                Assert.Empty(p);
-
-                Assert.Equal("SELECT TOP(1) * FROM vwAttraction WHERE IssuedGRZ = {0} AND AttractionSvr = {1} ORDER BY IsArchive, OperationDate DESC",
-                    dao.GetAttractionByGrzOrWorkNumberOrSvrQuery(new ParamsForQueryFindAttraction { Grz = "77 0015", Svr = "АТ 42" }, out p));
-                Assert.Equal(new object[] { "77 0015", "АТ 42" }, p);
-                Assert.Equal("SELECT TOP(1) * FROM vwAttraction WHERE WorkNumber = {0} AND Inspectorate_Id = {1} ORDER BY IsArchive, OperationDate DESC",
-                    dao.GetAttractionByGrzOrWorkNumberOrSvrQuery(new ParamsForQueryFindAttraction { WorkNumber = "W1", Inspectorate_Id = 3 }, out p));
-            }
         }
 
         [Fact]
@@ -88,28 +64,12 @@ namespace IS.DaldeNia.DAL.Attraction.Tests
         public void WhereDynamicAndOrderDynamic_FilterByFieldTypeAndSortByPath()
         {
             var group = new AttractionMarkGroup { Name = "Карусели" };
-            var marks = new List<AttractionMark>
-            {
-                new AttractionMark { Id = 1, Name = "Вихрь", AttractionMarkGroup = group },
-                new AttractionMark { Id = 2, Name = "ВИХРЕВАЯ", AttractionMarkGroup = group },
-                new AttractionMark { Id = 3, Name = "Орбита" }
-            };
-            Func<string, string, string, long[]> ids = (field, value, type) => marks
-                .WhereDynamic(new Dictionary<string, SearchItem> { { field, new SearchItem { Value = value } } }, type == null ? null : new Dictionary<string, string> { { field, type } })
-                .Select(x => x.Id).ToArray();
-
-            Assert.Equal(new[] { 1L, 2L }, ids("Name", "вихр", null));
-            Assert.Equal(new[] { 1L, 2L }, ids("AttractionMarkGroup.Name", "КАР", "string"));
-            Assert.Equal(new[] { 3L }, ids("Id", "3", "number"));
-            Assert.Equal(new[] { 1L, 2L, 3L }, ids("Name", " ", null));
-
+            var marks = new[] { new AttractionMark { Id = 1, Name = "Вихрь", AttractionMarkGroup = group }, new AttractionMark { Id = 2, Name = "ВИХРЕВАЯ", AttractionMarkGroup = group }, new AttractionMark { Id = 3, Name = "Орбита" } };
+            Func<string, string, string, string> ids = (field, value, type) => N(marks.WhereDynamic(Search(field, value), type == null ? null : new Dictionary<string, string> { { field, type } }), "Id");
+            Is("1,2|1,2|3|1,2,3", ids("Name", "вихр", null), ids("AttractionMarkGroup.Name", "КАР", "string"), ids("Id", "3", "number"), ids("Name", " ", null));
             var checkups = new[] { new AttractionTechnicalCheckup { Id = 1, CheckupDate = new DateTime(2026, 5, 1, 23, 0, 0) }, new AttractionTechnicalCheckup { Id = 2, CheckupDate = new DateTime(2026, 5, 2) } };
-            Assert.Equal(new[] { 1L }, checkups.WhereDynamic(new Dictionary<string, SearchItem> { { "CheckupDate", new SearchItem { Value = "2026-05-01" } } },
-                new Dictionary<string, string> { { "CheckupDate", "date" } }).Select(x => x.Id));
-
-            Assert.Equal(new[] { 3L, 1L, 2L }, marks.OrderDynamic("Name:false").Select(x => x.Id));
-            Assert.Equal(new[] { 2L, 1L, 3L }, marks.OrderDynamic(null, "Name:true").Select(x => x.Id));
-            Assert.Equal(new[] { 1L, 2L, 3L }, marks.OrderDynamic("", null).Select(x => x.Id));
+            Is("1", N(checkups.WhereDynamic(Search("CheckupDate", "2026-05-01"), new Dictionary<string, string> { { "CheckupDate", "date" } }), "Id"));
+            Is("3,1,2|2,1,3|1,2,3", N(marks.OrderDynamic("Name:false"), "Id"), N(marks.OrderDynamic(null, "Name:true"), "Id"), N(marks.OrderDynamic("", null), "Id"));
         }
     }
 }

@@ -6,38 +6,17 @@ using IS.DaldeNia.Platform.Core.Data;
 using IS.DaldeNia.Platform.Core.Data.Infrastructure.ParamQuery;
 using IS.DaldeNia.Platform.DAL.Common;
 using Xunit;
+using static IS.DaldeNia.DAL.Attraction.Tests.Db;
 
 namespace IS.DaldeNia.DAL.Attraction.Tests
 {
-    /// <summary>
-    /// Реестр аттракционов на замене SQL Server.
-    /// </summary>
+    // Реестр аттракционов на замене SQL Server.
     public class RegisterTests
     {
         private static readonly DateTime Day = new DateTime(2026, 3, 10);
 
         [Fact]
-        public void RegisteredOperation_IsFoundInRegisterView()
-        {
-            using (var db = new Db())
-            {
-                var operation = db.Register(Day);
-                int count;
-                var row = Assert.Single(new AttractionViewWebDAO(db.Renew()).GetWithPaging(db.Inspectorate.Id, Day, Day, null, null, out count, null, null, null, 0, 10, 1, null));
-                Assert.Equal(1, count);
-                Assert.Equal(operation.Id, row.Operation_Id);
-                Assert.Equal(operation.Attraction.Id, row.Attraction_Id);
-                Assert.Equal("77 0015", row.IssuedGRZ);
-                Assert.Equal("АТ 000042", row.IssuedDrat);
-                Assert.Equal("Вихрь", row.AttractionMark);
-                Assert.Equal(1001L, row.PersonNumber);
-                Assert.Equal(Day, row.RegistrationDate);
-                Assert.False(row.IsArchive);
-            }
-        }
-
-        [Fact]
-        public void WebGetWithPaging_SelectsByType_Identity_SearchSortAndPage()
+        public void RegisteredOperations_FoundInRegisterView_ByType_Identity_SearchSortAndPage()
         {
             using (var db = new Db())
             {
@@ -46,20 +25,18 @@ namespace IS.DaldeNia.DAL.Attraction.Tests
                 db.UnitOfWork.SaveChanges();
                 var dao = new AttractionViewWebDAO(db.Renew());
                 int c;
-                Assert.Equal("W3,W2,W1", W(dao.GetWithPaging(null, Day, Day.AddDays(2), null, null, out c, "WorkNumber:false", null, null, 0, 10, 0, null)));
-                Assert.Equal(3, c);
-                Assert.Equal("W1,W3", W(dao.GetWithPaging(null, Day, Day.AddDays(2), null, null, out c, "WorkNumber:true", null, null, 0, 10, 1, null)));
-                Assert.Equal(2, c);
-                Assert.Equal("W2", W(dao.GetWithPaging(null, Day, Day.AddDays(2), Day.AddDays(5), Day.AddDays(5), out c, null, null, null, 0, 10, 2, null)));
-                Assert.Equal(1, c);
+                var rows = dao.GetWithPaging(null, Day, Day.AddDays(2), null, null, out c, "WorkNumber:false", null, null, 0, 10, 0, null);
+                var r = rows[2];
+                Is("W3,W2,W1|3|1|1|77 0015|АТ 000042|Вихрь|1001|False|True", W(rows), c, r.Operation_Id, r.Attraction_Id, r.IssuedGRZ, r.IssuedDrat, r.AttractionMark,
+                    r.PersonNumber, r.IsArchive, r.RegistrationDate == Day);
+                Is("W1,W3|2", W(dao.GetWithPaging(null, Day, Day.AddDays(2), null, null, out c, "WorkNumber:true", null, null, 0, 10, 1, null)), c);
+                Is("W2|1", W(dao.GetWithPaging(null, Day, Day.AddDays(2), Day.AddDays(5), Day.AddDays(5), out c, null, null, null, 0, 10, 2, null)), c);
                 Assert.Empty(dao.GetWithPaging(null, Day, Day.AddDays(2), Day.AddDays(6), Day.AddDays(9), out c, null, null, null, 0, 10, 2, null));
                 // Знак или Id аттракциона отменяет прочие условия.
                 Assert.Equal("W1", W(dao.GetWithPaging(999, null, null, null, null, out c, null, null, null, 0, 10, 2, 900)));
                 Assert.Equal("W3", W(dao.GetWithPaging(999, null, null, null, null, out c, null, null, null, 0, 10, 2, o[2].Attraction.Id)));
                 // Поиск, сортировка и страница - после подсчёта.
-                var search = new Dictionary<string, SearchItem> { { "WorkNumber", new SearchItem { Value = "w" } } };
-                Assert.Equal("W2", W(dao.GetWithPaging(null, Day, Day.AddDays(2), null, null, out c, "WorkNumber:true", search, null, 1, 1, 0, null)));
-                Assert.Equal(3, c);
+                Is("W2|3", W(dao.GetWithPaging(null, Day, Day.AddDays(2), null, null, out c, "WorkNumber:true", Search("WorkNumber", "w"), null, 1, 1, 0, null)), c);
             }
         }
 
@@ -72,16 +49,12 @@ namespace IS.DaldeNia.DAL.Attraction.Tests
                 var dao = new AttractionViewWebDAO(db.Renew());
                 IAbstractWebRegisterDAO<AttractionView> web = dao;
                 int c;
-                Assert.Equal("W3,W2", W(web.GetWithPaging(db.Inspectorate.Id, Day, Day.AddDays(2), 0, 5, "WorkNumber:false", null, out c, new List<long> { o[1].Id, o[2].Id })));
-                Assert.Equal(2, c);
+                Is("W3,W2|2", W(web.GetWithPaging(db.Inspectorate.Id, Day, Day.AddDays(2), 0, 5, "WorkNumber:false", null, out c, new List<long> { o[1].Id, o[2].Id })), c);
                 ITotalCounter t;
-                Assert.Equal("W2", W(web.GetWithPaging(null, Day, Day.AddDays(1), 1, 5, null, null, out t)));
-                Assert.Equal(2, t.Count);
-                Assert.Equal("W2", W(web.GetWithPaging(null, null, null, 0, 5, null, " AND WorkNumber = 'W2'", out c)));
-                Assert.Equal(1, c);
+                Is("W2|2", W(web.GetWithPaging(null, Day, Day.AddDays(1), 1, 5, null, null, out t)), t.Count);
+                Is("W2|1", W(web.GetWithPaging(null, null, null, 0, 5, null, " AND WorkNumber = 'W2'", out c)), c);
                 Assert.Empty(web.GetWithPaging(db.Inspectorate.Id + 1, null, null, 0, 5, null, null, out c));
-                Assert.Equal("W2,W3", W(dao.Get(db.Inspectorate, Day.AddDays(1), null)));
-                Assert.Equal("W1,W2", W(dao.Get(new Inspectorate { Id = 999, Code = 0 }, null, Day.AddDays(1))));
+                Is("W2,W3|W1,W2", W(dao.Get(db.Inspectorate, Day.AddDays(1), null)), W(dao.Get(new Inspectorate { Id = 999, Code = 0 }, null, Day.AddDays(1))));
                 Assert.Empty(dao.Get(new Inspectorate { Id = 999, Code = 5 }, null, null));
             }
         }
@@ -97,19 +70,17 @@ namespace IS.DaldeNia.DAL.Attraction.Tests
                 Deregister(db, o[2], old.AddDays(40));
                 var dao = new AttractionViewWebDAO(db.Renew());
                 int c;
-                Assert.Equal("E", W(dao.GetWithPagingForSuspension(db.Inspectorate.Id, out c, "WorkNumber:false", null, 0, 1)));
-                Assert.Equal(2, c);
-                Assert.Equal("A", W(dao.GetWithPagingForSuspension(null, out c, "WorkNumber:true", " AND WorkNumber = 'A'", 0, 5)));
-                Assert.Equal("A,E", W(dao.GetAttractionToSuspension(db.Inspectorate.Id), true));
-                Assert.Equal("A,E", W(dao.GetAttractionToSuspension(null), true));
+                Is("E|2", W(dao.GetWithPagingForSuspension(db.Inspectorate.Id, out c, "WorkNumber:false", null, 0, 1)), c);
+                Is("A|A,E|A,E", W(dao.GetWithPagingForSuspension(null, out c, "WorkNumber:true", " AND WorkNumber = 'A'", 0, 5)), W(dao.GetAttractionToSuspension(db.Inspectorate.Id), true),
+                    W(dao.GetAttractionToSuspension(null), true));
                 Assert.Empty(dao.GetAttractionToSuspension(db.Inspectorate.Id + 1));
-                Assert.Equal("A,C,E", W(dao.GetRegisterForPrint(null, old, DateTime.Today, null, null, null, null, 0, true), true));
-                Assert.Equal("A,B,C,D,E", W(dao.GetRegisterForPrint(null, old, DateTime.Today, null, null, null, null, 0, false), true));
+                Is("A,C,E|A,B,C,D,E", W(dao.GetRegisterForPrint(null, old, DateTime.Today, null, null, null, null, 0, true), true),
+                    W(dao.GetRegisterForPrint(null, old, DateTime.Today, null, null, null, null, 0, false), true));
             }
         }
 
         [Fact]
-        public void Lookups_ByOperationPersonAttractionIdentity_AndDelete()
+        public void Lookups_ByOperationPersonAttractionIdentity_QueryTexts_AndDelete()
         {
             using (var db = new Db())
             {
@@ -118,18 +89,21 @@ namespace IS.DaldeNia.DAL.Attraction.Tests
                 o[1].Attraction.AttractionIdentity = o[2].Attraction.AttractionIdentity = 555;
                 db.UnitOfWork.SaveChanges();
                 var dao = new AttractionViewDAO(db.Renew());
-                Assert.Equal(o[0].Attraction.Id, dao.GetByRegistrationOperation_Id(o[0].Id).Attraction_Id);
-                Assert.Equal("W1", W(dao.Get(1001, false)));
-                Assert.Equal("W1", W(dao.Get(1001, false, new List<long> { o[0].Id, o[2].Id })));
-                Assert.Equal("W2", W(dao.Get(1001, true, new List<long> { o[0].Id })));
-                Assert.Equal("W3", W(dao.GetTempRegistration(1001, false)));
-                Assert.Equal("W1,W3", W(dao.GetAttractionSearch(Day, Day.AddDays(2), db.Inspectorate.Id, 1, null, null), true));
                 var row = dao.GetByAttractionId(o[1].Attraction.Id);
-                Assert.Equal(o[1].Id, row.Id);
-                Assert.True(row.IsArchive);
-                Assert.Equal(Day.AddDays(5), row.DeregistrationDate);
-                Assert.Equal("W3", dao.GetActiveByAttractionIdentity(555).WorkNumber);
-                Assert.Null(dao.GetActiveByAttractionIdentity(556));
+                Is("1|W1|W1|W2|W3|W1,W3|2|True|True|W3|", dao.GetByRegistrationOperation_Id(o[0].Id).Attraction_Id, W(dao.Get(1001, false)),
+                    W(dao.Get(1001, false, new List<long> { o[0].Id, o[2].Id })), W(dao.Get(1001, true, new List<long> { o[0].Id })), W(dao.GetTempRegistration(1001, false)),
+                    W(dao.GetAttractionSearch(Day, Day.AddDays(2), db.Inspectorate.Id, 1, null, null), true), row.Id, row.IsArchive, row.DeregistrationDate == Day.AddDays(5),
+                    dao.GetActiveByAttractionIdentity(555).WorkNumber, dao.GetActiveByAttractionIdentity(556));
+                object[] p;
+                Assert.Equal("SELECT * FROM vwAttraction WHERE Inspectorate_Id = {0} AND TechnicalEndCheckupDate <= {1} AND TechnicalEndCheckupDate > {2} AND IsArchive = {3}",
+                    dao.GetQueryAttractionView(new ParamsForQuery { Inspectorate_Id = 5, EndCheckupDate = new DateTime(2026, 3, 4, 5, 6, 7), EndCheckupDateFrom = new DateTime(2026, 1, 2), IsArchive = 0 }, out p));
+                Assert.Equal(new object[] { 5L, "20260304 05:06:07", "20260102 00:00:00", 0 }, p);
+                Assert.Equal("SELECT * FROM vwAttraction", dao.GetQueryAttractionView(new ParamsForQuery(), out p));
+                Assert.Empty(p);
+
+                Assert.Equal("SELECT TOP(1) * FROM vwAttraction WHERE IssuedGRZ = {0} AND WorkNumber = {1} AND AttractionSvr = {2} AND Inspectorate_Id = {3} ORDER BY IsArchive, OperationDate DESC",
+                    dao.GetAttractionByGrzOrWorkNumberOrSvrQuery(new ParamsForQueryFindAttraction { Grz = "77", WorkNumber = "W1", Svr = "АТ", Inspectorate_Id = 3 }, out p));
+                Assert.Equal(new object[] { "77", "W1", "АТ", 3L }, p);
                 Assert.Equal("SELECT * FROM fnGetAttraction (NULL, '20260310 23:59:59') WHERE PersonNumber = 1001", dao.GetByPersonNumberQuery(null, 1001, Day));
                 Assert.Equal("SELECT * FROM fnGetAttraction (7, NULL) WHERE PersonNumber = 1001", dao.GetByPersonNumberQuery(7, 1001, null));
 
@@ -148,10 +122,7 @@ namespace IS.DaldeNia.DAL.Attraction.Tests
                 var bare = db.Add(new Core.Data.Attraction { Inspectorate = db.Inspectorate });
                 var dao = new AttractionDAO(db.Renew());
                 var x = dao.GetById(a.Id);
-                Assert.Equal("77 0015", x.Grz);
-                Assert.Equal("Цепные", x.AttractionMark.AttractionMarkGroup.Name);
-                Assert.Equal(7, x.AttractionMark.Inspectorate.Code);
-                Assert.Equal(7, x.Inspectorate.Code);
+                Is("77 0015|Цепные|7|7", x.Grz, x.AttractionMark.AttractionMarkGroup.Name, x.AttractionMark.Inspectorate.Code, x.Inspectorate.Code);
                 dao.Delete(bare.Id);
                 db.UnitOfWork.SaveChanges();
                 Assert.Throws<InvalidOperationException>(() => new AttractionDAO(db.Renew()).GetById(bare.Id));
