@@ -30,5 +30,6 @@ namespace IS.DaldeNia.Core.Data
         public Nullable<System.DateTime> DateSuspension { get; set; }
         public Nullable<System.DateTime> RegistrationDate { get; set; }
         public Nullable<System.DateTime> DeregistrationDate { get; set; }
+        public bool IsChecked { get; set; }
     }
 }

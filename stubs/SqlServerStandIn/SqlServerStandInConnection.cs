@@ -2,6 +2,7 @@
 // Соединение с файлом БД SQLite, открытое так, чтобы EF6 и запросы DAL работали как с SQL Server.
 using System;
 using System.Data;
+using System.Data.Common;
 using System.Data.Entity;
 using System.Data.Entity.Infrastructure;
 using System.IO;
@@ -30,11 +31,22 @@ namespace SqlServerStandIn
         {
             var connection = new SqlServerStandInConnection(file);
             connection.Open();
+            // Как в SQL Server: сравнение без учёта регистра (сортировка БД по умолчанию), LOWER и UPPER - для всех букв.
             connection.CreateFunction("charindex", (string find, string search) =>
-                find == null || search == null ? (long?)null : search.IndexOf(find, StringComparison.Ordinal) + 1);
+                find == null || search == null ? (long?)null : search.IndexOf(find, StringComparison.OrdinalIgnoreCase) + 1);
+            connection.CreateFunction("lower", (string value) => value?.ToLowerInvariant());
+            connection.CreateFunction("upper", (string value) => value?.ToUpperInvariant());
             connection.CreateFunction("last_rows_affected", () => (long)SQLitePCL.raw.sqlite3_changes(connection.Handle));
             connection.Execute("ATTACH DATABASE '" + file.Replace("'", "''") + "' AS dbo");
             return connection;
+        }
+
+        /// <summary>
+        /// Команды запросов DAL (Database.SqlQuery) читают результат, как с SQL Server.
+        /// </summary>
+        protected override DbCommand CreateDbCommand()
+        {
+            return new SqlServerStandInCommand { Connection = this, CommandTimeout = DefaultTimeout };
         }
 
         /// <summary>

@@ -80,7 +80,7 @@ namespace SqlServerStandIn
 
             public override DbCommand CreateCommand()
             {
-                var command = new SqliteCommand(_prototype.CommandText);
+                var command = new SqlServerStandInCommand { CommandText = _prototype.CommandText };
                 foreach (DbParameter parameter in _prototype.Parameters)
                 {
                     command.Parameters.Add(new SqliteParameter

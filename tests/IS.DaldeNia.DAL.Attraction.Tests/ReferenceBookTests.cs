@@ -52,6 +52,20 @@ namespace IS.DaldeNia.DAL.Attraction.Tests
         }
 
         [Fact]
+        public void PageSearchInCyrillic_IgnoresCase()
+        {
+            using (var db = new Db())
+            {
+                var mark = db.Register(DateTime.Today).Attraction.AttractionMark;
+                db.Add(new AttractionMarkOriginFactory { AttractionMark = mark, AttractionOriginFactory = new AttractionOriginFactory { Name = "Завод аттракционов" } });
+                var dao = new AttractionMarkWebDAO(db.Renew());
+                const string name = "AttractionOriginFactory.Name";
+                Is("Вихрь|1|Завод аттракционов", N(dao.GetWithPaging(db.Inspectorate, null, false, false, false, 0, 9, "завод", Search("Name", "вих"), null, null, null, out var n)), n,
+                    N(new AttractionMarkOriginFactoryWebDAO(db.UnitOfWork).Get(mark, Search(name, "ЗАВОД"), null, null), name));
+            }
+        }
+
+        [Fact]
         public void MarkGroups()
         {
             var region = Current.RegionCode;

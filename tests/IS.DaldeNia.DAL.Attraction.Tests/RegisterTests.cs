@@ -114,6 +114,18 @@ namespace IS.DaldeNia.DAL.Attraction.Tests
         }
 
         [Fact]
+        public void GetByPerson_MarksSelectedRowsChecked()
+        {
+            using (var db = new Db())
+            {
+                var o = new[] { db.Register(Day, "A"), db.Register(Day, "B"), db.Register(Day, "C") };
+                var dao = new AttractionViewDAO(db.Renew());
+                Is("A,B,C|True,False,True|False,False,False", W(dao.Get(1001, false, new List<long> { o[0].Id, o[2].Id }), true),
+                    N(dao.Get(1001, false, new List<long> { o[0].Id, o[2].Id }).OrderBy(x => x.WorkNumber), "IsChecked"), N(dao.Get(1001, false), "IsChecked"));
+            }
+        }
+
+        [Fact]
         public void AttractionDao_GetByIdLoadsMarkAndInspectorate_DeleteRemoves()
         {
             using (var db = new Db())
