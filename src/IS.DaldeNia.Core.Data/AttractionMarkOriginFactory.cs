@@ -1,5 +1,6 @@
 namespace IS.DaldeNia.Core.Data
 {
+    using System;
     using System.Collections.Generic;
 
     /// <summary>
@@ -14,6 +15,7 @@ namespace IS.DaldeNia.Core.Data
 
         public long Id { get; set; }
         public bool IsDefault { get; set; }
+        public Nullable<long> AttractionMark_Id { get; set; }
 
         public virtual AttractionMark AttractionMark { get; set; }
         public virtual AttractionOriginFactory AttractionOriginFactory { get; set; }

@@ -47,6 +47,7 @@ namespace IS.DaldeNia.DAL.Common
             modelBuilder.Entity<AttractionOperation>().HasOptional(x => x.Parent).WithMany(x => x.Child).Map(x => x.MapKey("Parent_Id"));
             modelBuilder.Entity<Attraction>().HasMany(x => x.AttractionTechnicalCheckup).WithOptional().HasForeignKey(x => x.Attraction_Id);
             modelBuilder.Entity<AttractionMarkGroup>().HasOptional(x => x.ParentAttractionMarkGroup).WithMany(x => x.ChildAttractionMarkGroup).HasForeignKey(x => x.ParentId);
+            modelBuilder.Entity<AttractionMarkOriginFactory>().HasOptional(x => x.AttractionMark).WithMany(x => x.AttractionMarkOriginFactory).HasForeignKey(x => x.AttractionMark_Id);
             modelBuilder.Entity<AttractionMark>().HasOptional(x => x.Inspectorate).WithMany().HasForeignKey(x => x.Inspectorate_Id);
             modelBuilder.Entity<AttractionCertificate>().HasOptional(x => x.Inspectorate).WithMany().HasForeignKey(x => x.Inspectorate_Id);
             modelBuilder.Entity<AttractionOriginFactory>().HasOptional(x => x.Inspectorate).WithMany().HasForeignKey(x => x.Inspectorate_Id);

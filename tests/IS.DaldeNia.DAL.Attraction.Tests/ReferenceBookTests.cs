@@ -44,7 +44,9 @@ namespace IS.DaldeNia.DAL.Attraction.Tests
                 Is("Ma|1|Ma|3", N(dao.GetWithPaging(i7, null, false, false, false, 0, 9, "F", null, null, null, null, out var n)), n,
                     N(dao.GetWithPaging(i7, null, false, false, false, 1, 2, null, Search("Name", "m"), null, null, "Name:false", out var m)), m);
 
-                dao.ConcatMarks(new List<long> { a.Id, b.Id, c.Id }, a.Id);
+                // Объединение - в новой единице работы, как со страницы после GetByIds.
+                new AttractionMarkWebDAO(db.Renew()).ConcatMarks(new List<long> { a.Id, b.Id, c.Id }, a.Id);
+                dao = new AttractionMarkWebDAO(db.Renew());
                 Is("Ma|Ma|Ma", N(dao.Get(g)), db.UnitOfWork.DbSet<Core.Data.Attraction>().Single().AttractionMark.Name, N(dao.Get(i7, t, true, false, false)));
                 dao.DeactivateAndCommit(a.Id);
                 Assert.Empty(dao.Get(i7, null, true, false, false));
