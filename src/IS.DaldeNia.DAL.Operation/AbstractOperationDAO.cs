@@ -42,6 +42,7 @@ namespace IS.DaldeNia.DAL.Operation
             }
 
             operation.Person = person;
+            operation.Person_Id = person.Id;
             operation.Inspector = _unitOfWork.DbSet<Inspector>().Find(inspector_Id);
 
             if (!isEdit)

@@ -63,6 +63,21 @@ namespace IS.DaldeNia.DAL.Attraction.Tests
             }
         }
 
+        [Fact]
+        public void PostedBackOperation_EditedWithAnotherPerson()
+        {
+            using (var db = new Db())
+            {
+                db.Add(new Person { Number = 1002, Name = "Цирк" });
+                var op = db.Add(new AttractionCheckupOtherInspectorate { OperationDate = Day, Person = db.Person, OperationType = new OperationType { Id = 5 } });
+                var posted = new AttractionCheckupOtherInspectorate { Id = op.Id, OperationType_Id = 5, Person_Id = db.Person.Id, OperationDate = Day.AddDays(1) };
+                string error;
+                new AttractionCheckupOtherInspectorateDAO(db.Renew()).SaveAttractionCheckupOtherInspectorateOperation(posted, db.Inspector.Id, 0, true, out error, 1002, null, null, null);
+                var saved = new AttractionCheckupOtherInspectorateDAO(db.Renew()).GetById(op.Id);
+                Is("|Цирк|True", error, saved.Person.Name, saved.OperationDate == Day.AddDays(1));
+            }
+        }
+
         private class HandlerDAO : OperationDAO
         {
             public HandlerDAO(UnitOfWorkBase context) : base(context) { }
