@@ -8,7 +8,7 @@ FROM PersonSet p
 GO
 
 -- Реестр аттракционов: строка на аттракцион. Id и Operation_Id - операция регистрации (первая),
--- сведения о владельце, инспекции и размещении - из действующей (последней) операции.
+-- сведения о владельце, инспекции и размещении - из действующей операции (последней по дате, при равных датах - по Id).
 CREATE VIEW vwAttraction AS
 SELECT reg.Id AS Id,
        a.Id AS Attraction_Id,
@@ -36,8 +36,9 @@ SELECT reg.Id AS Id,
 FROM AttractionSet a
 JOIN OperationSet_AttractionOperation reg ON reg.Id = (SELECT MIN(x.Id) FROM OperationSet_AttractionOperation x WHERE x.Attraction_Id = a.Id)
 JOIN OperationSet ro ON ro.Id = reg.Id
-JOIN OperationSet_AttractionOperation cur ON cur.Id = (SELECT MAX(x.Id) FROM OperationSet_AttractionOperation x WHERE x.Attraction_Id = a.Id)
-JOIN OperationSet co ON co.Id = cur.Id
+JOIN OperationSet_AttractionOperation cur ON cur.Attraction_Id = a.Id
+JOIN OperationSet co ON co.Id = cur.Id AND NOT EXISTS (SELECT * FROM OperationSet_AttractionOperation x JOIN OperationSet xo ON xo.Id = x.Id
+    WHERE x.Attraction_Id = a.Id AND (xo.OperationDate > co.OperationDate OR xo.OperationDate = co.OperationDate AND x.Id > co.Id))
 LEFT JOIN PersonSet p ON p.Id = co.Person_Id
 LEFT JOIN InspectorSet i ON i.Id = co.Inspector_Id
 LEFT JOIN AttractionMarkSet m ON m.Id = a.AttractionMark_Id
@@ -104,11 +105,13 @@ JOIN (SELECT Id, Attraction_Id FROM OperationSet_AttractionOperation
 GROUP BY a.Id
 GO
 
--- Аттракционы для АПК ОДОПМ: тип места установки по действующей операции.
+-- Аттракционы для АПК ОДОПМ: тип места установки по действующей операции (как в vwAttraction).
 CREATE VIEW vwAttractionForOdopm AS
 SELECT ip.AttractionInstallationPositionType_Id
 FROM AttractionSet a
-JOIN OperationSet_AttractionOperation cur ON cur.Id = (SELECT MAX(x.Id) FROM OperationSet_AttractionOperation x WHERE x.Attraction_Id = a.Id)
+JOIN OperationSet_AttractionOperation cur ON cur.Attraction_Id = a.Id
+JOIN OperationSet co ON co.Id = cur.Id AND NOT EXISTS (SELECT * FROM OperationSet_AttractionOperation x JOIN OperationSet xo ON xo.Id = x.Id
+    WHERE x.Attraction_Id = a.Id AND (xo.OperationDate > co.OperationDate OR xo.OperationDate = co.OperationDate AND x.Id > co.Id))
 JOIN AttractionInstallationPositionSet ip ON ip.Id = cur.AttractionInstallationPosition_Id
 GO
 

@@ -51,7 +51,9 @@ namespace IS.DaldeNia.DAL.Attraction.Tests
                 Is("С-7||True", a.Svr, a.SvrNumber, a.SvrIssueDate == Day.AddDays(1));
                 Change(db, custom, 2, 94, svr: "Д-94");
                 Change(db, reg, -5, 94, svr: "старое");
-                Assert.Equal("Д-94", new AttractionDAO(db.Renew()).GetById(a.Id).Svr);
+                // Реестр, как и кэш аттракциона, - по последней по дате операции, а не по последней внесённой.
+                var row = new AttractionViewDAO(db.Renew()).GetByRegistrationOperation_Id(reg.Id);
+                Is("Д-94|Д-94|True", new AttractionDAO(db.UnitOfWork).GetById(a.Id).Svr, row.AttractionSvr, row.OperationDate == Day.AddDays(2));
 
                 var risk = db.Add(new PotentialBiomechanicalRiskType { Code = "1" });
                 var dao = new AttractionOperationDAO(db.UnitOfWork);
