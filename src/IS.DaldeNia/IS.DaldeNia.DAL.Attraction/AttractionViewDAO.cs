@@ -117,7 +117,7 @@ namespace IS.DaldeNia.DAL.Attraction
         {
             endDate = endDate.EndOfDay();
 
-            return _unitOfWork.ExecuteQuery<AttractionReportMOView>("SELECT Inspectorate_Id as insp_Inspectorate_Id, COUNT(Inspectorate_Id) as TotalCount FROM fnGetAttraction({0},{1}) GROUP BY Inspectorate_Id", inspectorate, endDate).ToList();
+            return _unitOfWork.ExecuteQuery<AttractionReportMOView>("SELECT Inspectorate_Id as insp_Inspectorate_Id, COUNT(Inspectorate_Id) as TotalCount FROM fnGetAttraction({0},{1}) GROUP BY Inspectorate_Id", inspectorate?.Id, endDate).ToList();
         }
 
         public List<SupervisionAttractionView> ReportSupervisionAttraction(DateTime? startDate, DateTime? endDate)
