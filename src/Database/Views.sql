@@ -97,7 +97,8 @@ GO
 
 -- Аттракционы для внешних систем. Метка изменения - номер последней операции по аттракциону.
 CREATE VIEW vwAttractionExport AS
-SELECT MAX(o.Id) AS UpdateTimestamp
+SELECT a.Id AS Attraction_Id,
+       MAX(o.Id) AS UpdateTimestamp
 FROM AttractionSet a
 JOIN (SELECT Id, Attraction_Id FROM OperationSet_AttractionOperation
       UNION ALL
@@ -107,7 +108,8 @@ GO
 
 -- Аттракционы для АПК ОДОПМ: тип места установки по действующей операции (как в vwAttraction).
 CREATE VIEW vwAttractionForOdopm AS
-SELECT ip.AttractionInstallationPositionType_Id
+SELECT a.Id AS Attraction_Id,
+       ip.AttractionInstallationPositionType_Id
 FROM AttractionSet a
 JOIN OperationSet_AttractionOperation cur ON cur.Attraction_Id = a.Id
 JOIN OperationSet co ON co.Id = cur.Id AND NOT EXISTS (SELECT * FROM OperationSet_AttractionOperation x JOIN OperationSet xo ON xo.Id = x.Id
@@ -117,7 +119,10 @@ GO
 
 -- Места установки аттракционов.
 CREATE VIEW vwAttractionInstallationPosition AS
-SELECT i.Code AS InspectorateCode,
+SELECT ip.Id,
+       ip.Name,
+       ip.Address,
+       i.Code AS InspectorateCode,
        ip.IsActive
 FROM AttractionInstallationPositionSet ip
 JOIN InspectorateSet i ON i.Id = ip.Inspectorate_Id

@@ -5,6 +5,7 @@ namespace IS.DaldeNia.Core.Data
     /// </summary>
     public partial class AttractionExportView
     {
+        public long Attraction_Id { get; set; }
         public long UpdateTimestamp { get; set; }
     }
 }

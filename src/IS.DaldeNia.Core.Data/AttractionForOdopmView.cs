@@ -7,6 +7,7 @@ namespace IS.DaldeNia.Core.Data
     /// </summary>
     public partial class AttractionForOdopmView
     {
+        public long Attraction_Id { get; set; }
         public Nullable<long> AttractionInstallationPositionType_Id { get; set; }
     }
 }

@@ -234,17 +234,18 @@ namespace IS.DaldeNia.DAL.Attraction.Tests
                 Is("P1,P2|P1|P0|P2|P0|1", N(dao.Get(i7, false)), N(dao.GetActive(i7, true)), N(dao.Get(null, true)), dao.GetByName("P2").Name, dao.GetByAddress("A0").Name,
                     N(new AttractionInstallationPositionTypeDAO(db.UnitOfWork).GetAll(), "Id"));
 
-                // Ожидание: InspectorateCode|IsActive|count; search - текст SQL после WHERE.
+                // Ожидание: InspectorateCode|IsActive|count|Name:Id; search - текст SQL после WHERE.
                 var view = new AttractionInstallationPositionViewWebDAO(db.UnitOfWork);
                 void View(string expected, Inspectorate i, bool main, int limit, int page, string sort, string search, bool active)
                 {
                     var r = view.GetWithPaging(i, main, limit, page, sort, search, active, out var n);
-                    Is(expected, N(r, "InspectorateCode"), N(r, "IsActive"), n);
+                    Is(expected, N(r, "InspectorateCode"), N(r, "IsActive"), n, string.Join(",", r.Select(x => x.Name + ":" + x.Id)));
                 }
-                View("7,7|True,False|2", i7, false, 9, 1, "IsActive:false", null, false);
-                View("7|False|2", i7, true, 1, 2, "IsActive:false", null, false);
-                View("7|True|1", i7, false, 9, 1, "IsActive:true", null, true);
-                View("0|True|1", null, true, 9, 1, "IsActive:true", " AND IsActive = 1", false);
+                View("7,7|False,True|2|P2:2,P1:1", i7, false, 9, 1, "Name:false", " AND Address IN ('A1', 'A2')", false);
+                View("7,7|True,False|2|P1:1,P2:2", i7, false, 9, 1, "IsActive:false", null, false);
+                View("7|False|2|P2:2", i7, true, 1, 2, "IsActive:false", null, false);
+                View("7|True|1|P1:1", i7, false, 9, 1, "IsActive:true", null, true);
+                View("0|True|1|P0:3", null, true, 9, 1, "IsActive:true", " AND IsActive = 1", false);
                 dao.DeactivateAndCommit(1);
                 Assert.Empty(dao.GetActive(i7, false));
             }

@@ -150,6 +150,7 @@ namespace IS.DaldeNia.DAL.Attraction.Tests
                 var d = Deregister(db, o[0], Day.AddDays(1));
                 var dao = new AttractionExportViewDAO(db.Renew());
                 Assert.Equal(new[] { o[1].Id, d.Id }, dao.GetAll().Select(x => x.UpdateTimestamp));
+                Assert.Equal(new[] { o[1].Attraction.Id, o[0].Attraction.Id }, dao.GetAll().Select(x => x.Attraction_Id));
                 Assert.Equal(new[] { d.Id }, dao.GetCurrent(o[1].Id).Select(x => x.UpdateTimestamp));
                 Assert.Empty(dao.GetCurrent(d.Id));
             }
@@ -166,7 +167,8 @@ namespace IS.DaldeNia.DAL.Attraction.Tests
                 db.UnitOfWork.SaveChanges();
                 var m = new[] { o[0], o[1], o[0] }.Select(x => db.Add(new OdopmMessage { Attraction_Id = x.Attraction.Id }).Id).ToArray();
                 var uow = db.Renew();
-                Assert.Equal(new long?[] { 1, 3 }, new AttractionForOdopmViewDAO(uow).GetForSend(new List<long> { 1, 3, 7 }).Select(x => x.AttractionInstallationPositionType_Id).OrderBy(x => x));
+                var send = new AttractionForOdopmViewDAO(uow).GetForSend(new List<long> { 1, 3, 7 }).OrderBy(x => x.AttractionInstallationPositionType_Id);
+                Is("1,3|" + o[0].Attraction.Id + "," + o[2].Attraction.Id, N(send, "AttractionInstallationPositionType_Id"), N(send, "Attraction_Id"));
                 var dao = new OdopmMessageDAO(uow);
                 Assert.Equal(m[1], dao.GetByAttractionId(o[1].Attraction.Id).Id);
                 Assert.Null(dao.GetByAttractionId(o[2].Attraction.Id));
