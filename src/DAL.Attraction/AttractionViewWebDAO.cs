@@ -23,8 +23,9 @@ namespace IS.DaldeNia.DAL.Attraction
         {
             object[] parameters;
             var sql = SqlQueryCreater.BuildAttractionSqlQuery(inspectorate_Id, type, startDate, endDate, startDateDereg, endDateDereg, out parameters, false, attractionIdentity);
-            count = _unitOfWork.ExecuteQuery<int>(SqlQueryCreater.WrapRequestInCount(sql), parameters).First();
-            return _unitOfWork.ExecuteQuery<AttractionView>(sql, parameters).ToList().WhereDynamic(searchBy, searchByType).OrderDynamic(sortString).Skip(start).Take(limit).ToList();
+            var result = _unitOfWork.ExecuteQuery<AttractionView>(sql, parameters).ToList().WhereDynamic(searchBy, searchByType).ToList();
+            count = result.Count;
+            return result.OrderDynamic(sortString).Skip(start).Take(limit).ToList();
         }
 
         public List<AttractionView> GetWithPagingForSuspension(long? inspectorate_Id, out int count, string sortString, string search, int start, int limit)
@@ -43,7 +44,7 @@ namespace IS.DaldeNia.DAL.Attraction
         {
             object[] parameters;
             var sql = SqlQueryCreater.BuildAttractionSqlQuery(inspectorate_Id, type, startDate, endDate, startDateDereg, endDateDereg, out parameters, isForSuspensionRegister);
-            return _unitOfWork.ExecuteQuery<AttractionView>(sql, parameters).ToList();
+            return _unitOfWork.ExecuteQuery<AttractionView>(sql, parameters).ToList().WhereDynamic(searchBy?.ToDictionary(x => x.Key, x => new SearchItem { Value = x.Value }), null).OrderDynamic(sortString).ToList();
         }
         
         List<AttractionView> IAbstractWebRegisterDAO<AttractionView>.GetWithPaging(long? Inspectorate_Id, DateTime? dateFrom, DateTime? dateTo, int start, int limit, string sort, string search, out int count, List<long> selectedItemsId)

@@ -35,8 +35,9 @@ namespace IS.DaldeNia.DAL.Attraction.Tests
                 // Знак или Id аттракциона отменяет прочие условия.
                 Assert.Equal("W1", W(dao.GetWithPaging(999, null, null, null, null, out c, null, null, null, 0, 10, 2, 900)));
                 Assert.Equal("W3", W(dao.GetWithPaging(999, null, null, null, null, out c, null, null, null, 0, 10, 2, o[2].Attraction.Id)));
-                // Поиск, сортировка и страница - после подсчёта.
-                Is("W2|3", W(dao.GetWithPaging(null, Day, Day.AddDays(2), null, null, out c, "WorkNumber:true", Search("WorkNumber", "w"), null, 1, 1, 0, null)), c);
+                // Счёт - после поиска, до страницы.
+                Is("W2|3|W3|1", W(dao.GetWithPaging(null, Day, Day.AddDays(2), null, null, out c, "WorkNumber:true", Search("WorkNumber", "w"), null, 1, 1, 0, null)), c,
+                    W(dao.GetWithPaging(null, Day, Day.AddDays(2), null, null, out c, null, Search("WorkNumber", "3"), null, 0, 10, 0, null)), c);
             }
         }
 
@@ -76,6 +77,8 @@ namespace IS.DaldeNia.DAL.Attraction.Tests
                 Assert.Empty(dao.GetAttractionToSuspension(db.Inspectorate.Id + 1));
                 Is("A,C,E|A,B,C,D,E", W(dao.GetRegisterForPrint(null, old, DateTime.Today, null, null, null, null, 0, true), true),
                     W(dao.GetRegisterForPrint(null, old, DateTime.Today, null, null, null, null, 0, false), true));
+                Is("E,C,A|E", W(dao.GetRegisterForPrint(null, old, DateTime.Today, null, null, "WorkNumber:false", null, 0, true)),
+                    W(dao.GetRegisterForPrint(null, old, DateTime.Today, null, null, null, new Dictionary<string, string> { { "WorkNumber", "e" } }, 0, true)));
             }
         }
 
