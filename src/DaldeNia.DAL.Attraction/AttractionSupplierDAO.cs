@@ -76,7 +76,7 @@ namespace IS.DaldeNia.DAL.Attraction
             }
 
             var param1 = (AttractionSupplierQueryParam) param;
-            var inspectorate = new Inspectorate{Id = param1.inspectorate_Id.Value};
+            var inspectorate = param1.inspectorate_Id.HasValue ? new Inspectorate{Id = param1.inspectorate_Id.Value} : null;
 
             return GetQuery(inspectorate, param1.IsMain, param1.IsSelect);
         }

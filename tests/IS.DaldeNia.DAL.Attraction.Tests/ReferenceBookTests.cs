@@ -196,8 +196,8 @@ namespace IS.DaldeNia.DAL.Attraction.Tests
                 Rows<Qualification>(db);
                 var u = db.Renew();
                 var sd = new AttractionSupplierDAO(u);
-                Is("S1,S2|S1|S0|S2|S1", N(sd.Get(i7, false)), N(sd.Get(i7, true, true)), N(sd.Get(null, true)), sd.GetByName("S2").Name,
-                    N(sd.GetAll(new AttractionSupplierQueryParam { inspectorate_Id = i7.Id, IsSelect = true })));
+                Is("S1,S2|S1|S0|S2|S1|S0", N(sd.Get(i7, false)), N(sd.Get(i7, true, true)), N(sd.Get(null, true)), sd.GetByName("S2").Name,
+                    N(sd.GetAll(new AttractionSupplierQueryParam { inspectorate_Id = i7.Id, IsSelect = true })), N(sd.GetAll(new AttractionSupplierQueryParam { IsMain = true })));
                 var td = new TenantWebDAO(u);
                 Is("T1,T2|T0|T2|T1|2|T1|1", N(td.Get(i7, false)), N(td.Get(null, true)), td.GetByName("T2").Name,
                     N(td.GetWithPaging(i7, false, Search("Name", "t"), null, "Name:false", 1, 1, out var n)), n,

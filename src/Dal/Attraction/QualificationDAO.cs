@@ -60,10 +60,10 @@ namespace IS.DaldeNia.DAL.Attraction
             if (!(param is AttractionQualificationQueryParam))
                 throw new Exception("param не является типом AttractionQualificationQueryParam.");
             var param_ = (AttractionQualificationQueryParam)param;
-            var current_insp = new Inspectorate
+            var current_insp = param_.inspectorate_Id.HasValue ? new Inspectorate
                                    {
                                        Id = param_.inspectorate_Id.Value
-                                   };
+                                   } : null;
             return GetQuery(current_insp, param_.IsMain, param_.IsSelect);
         }
 

@@ -71,10 +71,10 @@ namespace IS.DaldeNia.DAL.Attraction
             }
             var tmpParam = (AttractionOwnerQueryParam)param;
 
-            Inspectorate curretnInsp = new Inspectorate
+            Inspectorate curretnInsp = tmpParam.inspectorate_Id.HasValue ? new Inspectorate
             {
                 Id = tmpParam.inspectorate_Id.Value
-            };
+            } : null;
             return GetQuery(curretnInsp, tmpParam.IsMain.Value, !tmpParam.IsSelect.Value);
         }
     }
