@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Dynamic.Core;
+using System.Reflection;
 using IS.DaldeNia.Platform.Core.Data.Infrastructure.ParamQuery;
 
 namespace IS.DaldeNia.Platform.DAL.Common
@@ -13,7 +14,7 @@ namespace IS.DaldeNia.Platform.DAL.Common
     {
         /// <summary>
         /// Отбор по значениям полей. Тип поиска поля: "string" (по умолчанию) - вхождение без учёта регистра,
-        /// "date" - дата в пределах суток, иной - равенство значению.
+        /// "date" - дата в пределах суток (нераспознанная дата не отбирает), иной - равенство значению.
         /// </summary>
         public static IQueryable<T> WhereDynamic<T>(this IQueryable<T> source, IDictionary<string, SearchItem> searchBy, IDictionary<string, string> searchByType)
         {
@@ -24,7 +25,8 @@ namespace IS.DaldeNia.Platform.DAL.Common
             {
                 string type = null;
                 searchByType?.TryGetValue(item.Key, out type);
-                var field = "np(" + item.Key + ")";
+                Type propertyType;
+                var field = "np(" + PropertyPath(typeof(T), item.Key, out propertyType) + ")";
                 var value = item.Value.Value.Trim();
 
                 if (type == null || type == "string")
@@ -33,12 +35,12 @@ namespace IS.DaldeNia.Platform.DAL.Common
                 }
                 else if (type == "date")
                 {
-                    var date = DateTime.Parse(value).Date;
-                    source = source.Where(field + " >= @0 && " + field + " < @1", date, date.AddDays(1));
+                    DateTime date;
+                    if (DateTime.TryParse(value, out date))
+                        source = source.Where(field + " >= @0 && " + field + " < @1", date.Date, date.Date.AddDays(1));
                 }
                 else
                 {
-                    var propertyType = item.Key.Split('.').Aggregate(typeof(T), (t, name) => t.GetProperty(name).PropertyType);
                     source = source.Where(field + " == @0", Convert.ChangeType(value, Nullable.GetUnderlyingType(propertyType) ?? propertyType));
                 }
             }
@@ -62,12 +64,31 @@ namespace IS.DaldeNia.Platform.DAL.Common
                 return source;
 
             var parts = sort.Split(':');
-            return source.OrderBy(parts[0] + (parts.Length > 1 && !bool.Parse(parts[1]) ? " descending" : " ascending"));
+            Type propertyType;
+            return source.OrderBy(PropertyPath(typeof(T), parts[0], out propertyType) + (parts.Length > 1 && !bool.Parse(parts[1]) ? " descending" : " ascending"));
         }
 
         public static IEnumerable<T> OrderDynamic<T>(this IEnumerable<T> source, string sort, string defaultSort = null)
         {
             return source.AsQueryable().OrderDynamic(sort, defaultSort);
+        }
+
+        /// <summary>
+        /// Путь "Поле.Поле" со страницы, сверенный со свойствами типа: в выражение идут только имена свойств.
+        /// </summary>
+        private static string PropertyPath(Type type, string path, out Type propertyType)
+        {
+            var names = new List<string>();
+            propertyType = type;
+            foreach (var name in path.Split('.'))
+            {
+                var property = propertyType.GetProperty(name.Trim(), BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
+                if (property == null)
+                    throw new ArgumentException("Нет поля " + path + " в " + type.Name + ".");
+                names.Add(property.Name);
+                propertyType = property.PropertyType;
+            }
+            return string.Join(".", names);
         }
     }
 }

@@ -68,7 +68,8 @@ namespace IS.DaldeNia.DAL.Attraction.Tests
             Func<string, string, string, string> ids = (field, value, type) => N(marks.WhereDynamic(Search(field, value), type == null ? null : new Dictionary<string, string> { { field, type } }), "Id");
             Is("1,2|1,2|3|1,2,3", ids("Name", "вихр", null), ids("AttractionMarkGroup.Name", "КАР", "string"), ids("Id", "3", "number"), ids("Name", " ", null));
             var checkups = new[] { new AttractionTechnicalCheckup { Id = 1, CheckupDate = new DateTime(2026, 5, 1, 23, 0, 0) }, new AttractionTechnicalCheckup { Id = 2, CheckupDate = new DateTime(2026, 5, 2) } };
-            Is("1", N(checkups.WhereDynamic(Search("CheckupDate", "2026-05-01"), new Dictionary<string, string> { { "CheckupDate", "date" } }), "Id"));
+            Func<string, string> day = value => N(checkups.WhereDynamic(Search("CheckupDate", value), new Dictionary<string, string> { { "CheckupDate", "date" } }), "Id");
+            Is("1|1,2", day("2026-05-01"), day("2026-05-"));
             Is("3,1,2|2,1,3|1,2,3", N(marks.OrderDynamic("Name:false"), "Id"), N(marks.OrderDynamic(null, "Name:true"), "Id"), N(marks.OrderDynamic("", null), "Id"));
         }
     }
