@@ -10,9 +10,6 @@ using IS.DaldeNia.Platform.Core.Data.Infrastructure.ParamQuery;
 using SqlServerStandIn;
 using Xunit;
 
-// Current - общее статическое состояние: тесты идут по одному.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace IS.DaldeNia.DAL.Attraction.Tests
 {
     // Свежая БД на замене SQL Server с инспекцией, инспектором и лицом №1001.

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using IS.DaldeNia.Core.Data;
 using IS.DaldeNia.Core.Data.Infrastructure.ParamQuery.Attraction.Reference;
 using IS.DaldeNia.Platform.Core.Data;
@@ -81,6 +82,7 @@ namespace IS.DaldeNia.DAL.Attraction.Tests
                     db.Add(new AttractionMarkGroup { Name = "New", IsNew = true, GroupLevel = 3 });
                     var dao = new AttractionMarkGroupWebDAO(db.Renew());
                     Current.RegionCode = 77;
+                    Task.Run(() => Current.RegionCode = 50).Wait(); // запрос другого пользователя
                     Is("Old,Kid|,1|Old,Kid", N(dao.GetAttractionMarkGroupTree()), N(dao.GetAttractionMarkGroupTree(), "ParentId"), N(dao.GetAll()));
                     Current.RegionCode = 50;
                     Is("Old,Kid,Msk|Kid|Old|3", N(dao.GetAll()), N(dao.GetByIdWithChildren(1).ChildAttractionMarkGroup), dao.GetParentByMarkId(2).Name, dao.GetMaxNestingLevel());
