@@ -63,7 +63,7 @@ namespace IS.DaldeNia.DAL.Attraction
 
         public long? GetFirstInspectorateIdOperationForCurrentAttraction(long attractionId)
         {
-            var result = DbSet.Include(x => x.Inspector).FirstOrDefault(x => x.Attraction.Id == attractionId);
+            var result = DbSet.Include(x => x.Inspector).OrderBy(x => x.OperationDate).ThenBy(x => x.Id).FirstOrDefault(x => x.Attraction.Id == attractionId);
 
             if (result == null)
                 return null;

@@ -98,7 +98,7 @@ namespace IS.DaldeNia.DAL.Attraction
         /// <returns></returns>
         public int GetMaxNestingLevel()
         {
-            return DbSet.Select(x => x.GroupLevel).Max().Value;
+            return DbSet.Select(x => x.GroupLevel).Max() ?? 0;
         }
 
         /// <summary>

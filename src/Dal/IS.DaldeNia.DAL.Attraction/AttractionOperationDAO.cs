@@ -236,7 +236,7 @@ namespace IS.DaldeNia.DAL.Attraction
 			UpdateCacheAttractionOperation(operation);
 			UpdatePotentialBiomechRisk(operation);
 
-			SaveWithDelegate(operation, inspector_Id, isEdit, out errorMessage, personNumber, paymentDocument_Id, charge_Id, oldCharge_Id, (SimpleEventHandler)null, true);
+			SaveWithDelegate(operation, inspector_Id, isEdit, out errorMessage, personNumber, paymentDocument_Id, charge_Id, oldCharge_Id, (SimpleEventHandler)null, isTrackerEnabled);
 		}
 
 		public void CheckAttractionOperationForDelete(AttractionOperation operation)

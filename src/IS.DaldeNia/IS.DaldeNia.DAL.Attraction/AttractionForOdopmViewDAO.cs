@@ -20,6 +20,9 @@ namespace IS.DaldeNia.DAL.Attraction
         /// <returns>Список</returns>
         public List<AttractionForOdopmView> GetForSend(List<long> installationPositionList)
         {
+            if (installationPositionList.Count == 0)
+                return new List<AttractionForOdopmView>();
+
             string installationPositionListString = string.Join(",", installationPositionList.ToArray());
 
             return _unitOfWork.ExecuteQuery<AttractionForOdopmView>("SELECT * FROM vwAttractionForOdopm WHERE AttractionInstallationPositionType_Id IN (" + installationPositionListString + ")").ToList();
