@@ -64,8 +64,7 @@ namespace IS.DaldeNia.Platform.DAL.Common
                 return source;
 
             var parts = sort.Split(':');
-            Type propertyType;
-            return source.OrderBy(PropertyPath(typeof(T), parts[0], out propertyType) + (parts.Length > 1 && !bool.Parse(parts[1]) ? " descending" : " ascending"));
+            return source.OrderBy(PropertyPath(typeof(T), parts[0], out _) + (parts.Length > 1 && !bool.Parse(parts[1]) ? " descending" : " ascending"));
         }
 
         public static IEnumerable<T> OrderDynamic<T>(this IEnumerable<T> source, string sort, string defaultSort = null)
