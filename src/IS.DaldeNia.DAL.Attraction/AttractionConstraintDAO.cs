@@ -24,9 +24,9 @@ namespace IS.DaldeNia.DAL.Attraction
             }
         }
 
-        public List<AttractionConstraint> Get(long car_Id)
+        public List<AttractionConstraint> Get(long attraction_Id)
         {
-            List<AttractionConstraint> result = DbSet.Where(x => x.Attraction.Id == car_Id).Include(x => x.CarConstraintType).Include(x => x.AttractionConstraintRemoval).ToList();
+            List<AttractionConstraint> result = DbSet.Where(x => x.Attraction.Id == attraction_Id).Include(x => x.CarConstraintType).Include(x => x.AttractionConstraintRemoval).ToList();
             foreach (AttractionConstraint item in result)
             {
                 item.CurrentInspectorate_Id = Current.Inspectorate_Id;

@@ -161,7 +161,7 @@ namespace IS.DaldeNia.DAL.Attraction
 
         public void ConcatMarks(List<long> ids, long mainId)
         {
-            // тут заменяем везде старый produVar на новый
+            // тут заменяем везде старую марку на новую
             foreach (var id in ids)
             {
                 if (id != mainId)

@@ -297,11 +297,11 @@ namespace IS.DaldeNia.DAL.Attraction
 			CheckAttractionOperationForDelete(operation);
 			DeleteGISGMPChargeReference(operation.Id);
 
-			AttractionSuspension attraction = new AttractionSuspensionDAO(_unitOfWork).GetByRenewalOperationId(operation.Id);
-			if (attraction.AttractionRenewalOperation_Id == operation.Id)
+			AttractionSuspension suspension = new AttractionSuspensionDAO(_unitOfWork).GetByRenewalOperationId(operation.Id);
+			if (suspension.AttractionRenewalOperation_Id == operation.Id)
 			{
-				attraction.AttractionRenewalOperation_Id = null;
-				attraction.AttractionRenewalOperation = null;
+				suspension.AttractionRenewalOperation_Id = null;
+				suspension.AttractionRenewalOperation = null;
 			}
 
 			DeleteAndCommit(operation.Id);

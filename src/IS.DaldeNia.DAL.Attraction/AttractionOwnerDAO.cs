@@ -29,8 +29,8 @@ namespace IS.DaldeNia.DAL.Attraction
         {
             try
             {
-                var attraction = GetById(id);
-                attraction.IsActive = false;
+                var owner = GetById(id);
+                owner.IsActive = false;
                 _unitOfWork.SaveChanges();
             }
             catch (Exception ex)

@@ -75,10 +75,10 @@ namespace IS.DaldeNia.DAL.Attraction
                 throw new Exception("param не является типом AttractionSupplierQueryParam.");
             }
 
-            var param1 = (AttractionSupplierQueryParam) param;
-            var inspectorate = param1.inspectorate_Id.HasValue ? new Inspectorate{Id = param1.inspectorate_Id.Value} : null;
+            var queryParam = (AttractionSupplierQueryParam) param;
+            var inspectorate = queryParam.inspectorate_Id.HasValue ? new Inspectorate{Id = queryParam.inspectorate_Id.Value} : null;
 
-            return GetQuery(inspectorate, param1.IsMain, param1.IsSelect);
+            return GetQuery(inspectorate, queryParam.IsMain, queryParam.IsSelect);
         }
     }
 }

@@ -25,9 +25,9 @@ namespace IS.DaldeNia.DAL.Attraction
             return operation;
         }
 
-        public List<CheckupRegisteredAttractionOperation> GetByAttractionId(long car_Id)
+        public List<CheckupRegisteredAttractionOperation> GetByAttractionId(long attraction_Id)
         {
-            return DbSet.Where(x => x.AttractionOperation.Attraction.Id == car_Id)
+            return DbSet.Where(x => x.AttractionOperation.Attraction.Id == attraction_Id)
                         .Include(x => x.OperationSpecialDocument.Select(y => y.SpecialDocument.SpecialDocumentBlock))
                         .Include(x => x.AttractionCheckupResult)
                         .Include(x => x.Inspector)
