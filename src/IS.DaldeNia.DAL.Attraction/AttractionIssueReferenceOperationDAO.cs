@@ -34,7 +34,7 @@ namespace IS.DaldeNia.DAL.Attraction
             }
         }
 
-        public global::IS.DaldeNia.Core.Data.Attraction GetAttractionByEPGUStatementId(string EPGUStatement_Id)
+        public IS.DaldeNia.Core.Data.Attraction GetAttractionByEPGUStatementId(string EPGUStatement_Id)
         {
             var res = DbSetView
                 .Where(x => x.EPGUStatement_Id == EPGUStatement_Id)

@@ -12,7 +12,6 @@ using IS.DaldeNia.Platform.Common;
 using IS.DaldeNia.Platform.Core.Data;
 using IS.DaldeNia.Platform.Core.Data.Consts;
 using IS.DaldeNia.Platform.DAL.Common;
-using IS.DaldeNia.Platform.Common.Delegates;
 
 namespace IS.DaldeNia.DAL.Attraction
 {
@@ -236,7 +235,7 @@ namespace IS.DaldeNia.DAL.Attraction
 			UpdateCacheAttractionOperation(operation);
 			UpdatePotentialBiomechRisk(operation);
 
-			SaveWithDelegate(operation, inspector_Id, isEdit, out errorMessage, personNumber, paymentDocument_Id, charge_Id, oldCharge_Id, (SimpleEventHandler)null, isTrackerEnabled);
+			SaveWithDelegate(operation, inspector_Id, isEdit, out errorMessage, personNumber, paymentDocument_Id, charge_Id, oldCharge_Id, null, isTrackerEnabled);
 		}
 
 		public void CheckAttractionOperationForDelete(AttractionOperation operation)

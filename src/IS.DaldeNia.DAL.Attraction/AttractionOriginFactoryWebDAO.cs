@@ -24,7 +24,7 @@ namespace IS.DaldeNia.DAL.Attraction
             if (!isMain)
                 result = Get(currentInsp, false, centralizedMarkReference, false);
             else
-                result = Get(currentInsp ?? null, true, centralizedMarkReference, false);
+                result = Get(currentInsp, true, centralizedMarkReference, false);
 
             result = result.WhereDynamic(searchDictionary, searchTypeDictionary).OrderDynamic(sort, "Name:true").ToList();
             count = result.Count;

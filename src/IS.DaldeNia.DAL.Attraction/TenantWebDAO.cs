@@ -24,7 +24,7 @@ namespace IS.DaldeNia.DAL.Attraction
             if (!isMain)
                 result = Get(currentInsp, false, false);
             else
-                result = Get(currentInsp ?? null, true, false);
+                result = Get(currentInsp, true, false);
 
             result = result.WhereDynamic(searchDictionary, searchTypeDictionary).OrderDynamic(sort, "Name:true").ToList();
             count = result.Count;
